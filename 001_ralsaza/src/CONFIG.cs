@@ -623,268 +623,268 @@ public class CONFIG
                 {
                     if (str.ToUpper().StartsWith("MiredexMidCrmUrl=".ToUpper()))
                     {
-                        if (str.Length > 15)
+                        if (str.Length > 17)
                         {
-                            m_ini_MiredexMidCrmUrl = str.Substring(15);
+                            m_ini_MiredexMidCrmUrl = str.Substring(17);
                             m_ini_TEST = m_ini_MiredexMidCrmUrl;
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWhatIsMyIP=".ToUpper()))
                     {
-                        if (str.Length > 16)
+                        if (str.Length > 18)
                         {
-                            m_ini_MiredexWhatIsMyIP = str.Substring(16);
+                            m_ini_MiredexWhatIsMyIP = str.Substring(18);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWebSite=".ToUpper()))
                     {
-                        if (str.Length > 13)
+                        if (str.Length > 15)
                         {
-                            m_ini_MiredexWebSite = str.Substring(13);
+                            m_ini_MiredexWebSite = str.Substring(15);
                         }
                     }
 
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlSVC_Selmevel=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 29)
                         {
-                            m_ini_MiredexUpdateUrlSVC_Selmevel = str.Substring(24);
+                            m_ini_MiredexUpdateUrlSVC_Selmevel = str.Substring(29);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlSVC_Miredex=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 28)
                         {
-                            m_ini_MiredexUpdateUrlSVC_Miredex = str.Substring(24);
+                            m_ini_MiredexUpdateUrlSVC_Miredex = str.Substring(28);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlSVC=".ToUpper()))
                     {
-                        if (str.Length > 18)
+                        if (str.Length > 20)
                         {
-                            m_ini_MiredexUpdateUrlSVC = str.Substring(18);
+                            m_ini_MiredexUpdateUrlSVC = str.Substring(20);
                         }
                     }
 
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlXML_Miredex=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 28)
                         {
-                            m_ini_MiredexUpdateUrlXML_Miredex = str.Substring(24);
+                            m_ini_MiredexUpdateUrlXML_Miredex = str.Substring(28);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlXML_Selmevel=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 29)
                         {
-                            m_ini_MiredexUpdateUrlXML_Selmevel = str.Substring(24);
+                            m_ini_MiredexUpdateUrlXML_Selmevel = str.Substring(29);
                         }
                     }
 
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlTEST_Miredex=".ToUpper()))
                     {
-                        if (str.Length > 25)
+                        if (str.Length > 29)
                         {
-                            m_ini_MiredexUpdateUrlTEST_Miredex = str.Substring(25);
+                            m_ini_MiredexUpdateUrlTEST_Miredex = str.Substring(29);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlTEST_Selmevel=".ToUpper()))
                     {
-                        if (str.Length > 25)
+                        if (str.Length > 30)
                         {
-                            m_ini_MiredexUpdateUrlTEST_Selmevel = str.Substring(25);
+                            m_ini_MiredexUpdateUrlTEST_Selmevel = str.Substring(30);
                         }
                     }
 
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlERR_Miredex=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 28)
                         {
-                            m_ini_MiredexUpdateUrlERR_Miredex = str.Substring(24);
+                            m_ini_MiredexUpdateUrlERR_Miredex = str.Substring(28);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlERR_Selmevel=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 29)
                         {
-                            m_ini_MiredexUpdateUrlERR_Selmevel = str.Substring(24);
+                            m_ini_MiredexUpdateUrlERR_Selmevel = str.Substring(29);
                         }
                     }
 
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlDRV=".ToUpper()))
                     {
-                        if (str.Length > 18)
+                        if (str.Length > 20)
                         {
-                            m_ini_MiredexUpdateUrlDRV = str.Substring(18);
+                            m_ini_MiredexUpdateUrlDRV = str.Substring(20);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlDRV_Miredex=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 28)
                         {
-                            m_ini_MiredexUpdateUrlDRV_Miredex = str.Substring(24);
+                            m_ini_MiredexUpdateUrlDRV_Miredex = str.Substring(28);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexUpdateUrlDRV_Selmevel=".ToUpper()))
                     {
-                        if (str.Length > 24)
+                        if (str.Length > 29)
                         {
-                            m_ini_MiredexUpdateUrlDRV_Selmevel = str.Substring(24);
+                            m_ini_MiredexUpdateUrlDRV_Selmevel = str.Substring(29);
                         }
                     }
 
                     if (str.ToUpper().StartsWith("MiredexConfig2=".ToUpper()))
                     {
-                        if (str.Length > 13)
+                        if (str.Length > 15)
                         {
-                            m_ini_MiredexConfig2 = str.Substring(13);
+                            m_ini_MiredexConfig2 = str.Substring(15);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexDialTarget=".ToUpper()))
                     {
-                        if (str.Length > 16)
+                        if (str.Length > 18)
                         {
-                            m_ini_MiredexDialTarget = str.Substring(16);
+                            m_ini_MiredexDialTarget = str.Substring(18);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWaitVerfiyUser=".ToUpper()))
                     {
-                        if (str.Length > 20)
+                        if (str.Length > 22)
                         {
-                            m_ini_MiredexWaitVerfiyUser = str.Substring(20);
+                            m_ini_MiredexWaitVerfiyUser = str.Substring(22);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWaitGetIP=".ToUpper()))
                     {
-                        if (str.Length > 15)
+                        if (str.Length > 17)
                         {
-                            m_ini_MiredexWaitGetIP = str.Substring(15);
+                            m_ini_MiredexWaitGetIP = str.Substring(17);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWaitCRM=".ToUpper()))
                     {
-                        if (str.Length > 13)
+                        if (str.Length > 15)
                         {
-                            m_ini_MiredexWaitCRM = str.Substring(13);
+                            m_ini_MiredexWaitCRM = str.Substring(15);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWaitKeepAlive=".ToUpper()))
                     {
-                        if (str.Length > 19)
+                        if (str.Length > 21)
                         {
-                            m_ini_MiredexWaitKeepAlive = str.Substring(19);
+                            m_ini_MiredexWaitKeepAlive = str.Substring(21);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexTestModeHour=".ToUpper()))
                     {
-                        if (str.Length > 18)
+                        if (str.Length > 20)
                         {
-                            m_ini_MiredexTestModeHour = str.Substring(18);
+                            m_ini_MiredexTestModeHour = str.Substring(20);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexTestModeMinute=".ToUpper()))
                     {
-                        if (str.Length > 20)
+                        if (str.Length > 22)
                         {
-                            m_ini_MiredexTestModeMinute = str.Substring(20);
+                            m_ini_MiredexTestModeMinute = str.Substring(22);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexTestModeSecond=".ToUpper()))
                     {
-                        if (str.Length > 20)
+                        if (str.Length > 22)
                         {
-                            m_ini_MiredexTestModeSecond = str.Substring(20);
+                            m_ini_MiredexTestModeSecond = str.Substring(22);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexVersionSVC=".ToUpper()))
                     {
-                        if (str.Length > 16)
+                        if (str.Length > 18)
                         {
-                            m_ini_MiredexVersionSVC = str.Substring(16);
+                            m_ini_MiredexVersionSVC = str.Substring(18);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexVersionXML=".ToUpper()))
                     {
-                        if (str.Length > 16)
+                        if (str.Length > 18)
                         {
-                            m_ini_MiredexVersionXML = str.Substring(16);
+                            m_ini_MiredexVersionXML = str.Substring(18);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexVersionDRV=".ToUpper()))
                     {
-                        if (str.Length > 16)
+                        if (str.Length > 18)
                         {
-                            m_ini_MiredexVersionDRV = str.Substring(16);
+                            m_ini_MiredexVersionDRV = str.Substring(18);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexService=".ToUpper()))
                     {
-                        if (str.Length > 13)
+                        if (str.Length > 15)
                         {
-                            m_ini_MiredexService = str.Substring(13);
+                            m_ini_MiredexService = str.Substring(15);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexAdslEND=".ToUpper()))
                     {
-                        if (str.Length > 13)
+                        if (str.Length > 15)
                         {
-                            m_ini_MiredexAdslEND = str.Substring(13);
+                            m_ini_MiredexAdslEND = str.Substring(15);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexWaitConfigFile=".ToUpper()))
                     {
-                        if (str.Length > 20)
+                        if (str.Length > 22)
                         {
-                            m_ini_MiredexWaitConfigFile = str.Substring(20);
+                            m_ini_MiredexWaitConfigFile = str.Substring(22);
                         }
                     }                    
                     if (str.ToUpper().StartsWith("MiredexUsernameCRM=".ToUpper()))
                     {
-                        if (str.Length > 17)
+                        if (str.Length > 19)
                         {
-                            m_ini_MiredexUsernameCRM = str.Substring(17);
+                            m_ini_MiredexUsernameCRM = str.Substring(19);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexPasswordCRM=".ToUpper()))
                     {
-                        if (str.Length > 17)
+                        if (str.Length > 19)
                         {
-                            m_ini_MiredexPasswordCRM = str.Substring(17);
+                            m_ini_MiredexPasswordCRM = str.Substring(19);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexRedirectIP=".ToUpper()))
                     {
-                        if (str.Length > 16)
+                        if (str.Length > 18)
                         {
-                            m_ini_MiredexRedirectIP = str.Substring(16);
+                            m_ini_MiredexRedirectIP = str.Substring(18);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexRedirectPORT_HE=".ToUpper()))
                     {
-                        if (str.Length > 21)
+                        if (str.Length > 23)
                         {
-                            m_ini_MiredexRedirectPORT_HE = str.Substring(21);
+                            m_ini_MiredexRedirectPORT_HE = str.Substring(23);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexRedirectPORT_EN=".ToUpper()))
                     {
-                        if (str.Length > 21)
+                        if (str.Length > 23)
                         {
-                            m_ini_MiredexRedirectPORT_EN = str.Substring(21);
+                            m_ini_MiredexRedirectPORT_EN = str.Substring(23);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexRedirectPORT_Selmevel_HE=".ToUpper()))
                     {
-                        if (str.Length > 27)
+                        if (str.Length > 32)
                         {
-                            m_ini_MiredexRedirectPORT_Selmevel_HE = str.Substring(27);
+                            m_ini_MiredexRedirectPORT_Selmevel_HE = str.Substring(32);
                         }
                     }
                     if (str.ToUpper().StartsWith("MiredexRedirectPORT_Selmevel_EN=".ToUpper()))
                     {
-                        if (str.Length > 27)
+                        if (str.Length > 32)
                         {
-                            m_ini_MiredexRedirectPORT_Selmevel_EN = str.Substring(27);
+                            m_ini_MiredexRedirectPORT_Selmevel_EN = str.Substring(32);
                         }
                     }
                 }                

@@ -163,7 +163,7 @@ public class CRMApi
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::Post() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::Post() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
             if (MiredexDEF.MIREDEX_PASS_OVERRIDE)
             {
                 if (MiredexDEF.MIREDEX_USE_INI_FILE)
@@ -172,7 +172,7 @@ public class CRMApi
                 }
                 else
                 {
-                    MiredexReg.Write(MiredexDEF.MIREDEX_REG_BLOCKER, XOREncryptionDecryption.Encode(MiredexDEF.MIREDEX_REG_BLOCKER_VALUE_PASS, MiredexDEF.MIREDEX_ENCRYPTION_KEY), true);
+                    MiredexReg.Write(MiredexDEF.MIREDEX_REG_BLOCKER, XOR.Encode(MiredexDEF.MIREDEX_REG_BLOCKER_VALUE_PASS, MiredexDEF.MIREDEX_ENCRYPTION_KEY), true);
                 }
             }
             else
@@ -183,7 +183,7 @@ public class CRMApi
                 }
                 else
                 {
-                    MiredexReg.Write(MiredexDEF.MIREDEX_REG_BLOCKER, XOREncryptionDecryption.Encode(MiredexDEF.MIREDEX_REG_BLOCKER_VALUE_BLOCK, MiredexDEF.MIREDEX_ENCRYPTION_KEY), true);
+                    MiredexReg.Write(MiredexDEF.MIREDEX_REG_BLOCKER, XOR.Encode(MiredexDEF.MIREDEX_REG_BLOCKER_VALUE_BLOCK, MiredexDEF.MIREDEX_ENCRYPTION_KEY), true);
                 }
             }
         }
@@ -211,7 +211,7 @@ public class CRMApi
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::PostKeepAlive() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::PostKeepAlive() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
         return DataSetTable;
@@ -237,7 +237,7 @@ public class CRMApi
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::PostInstallLog() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::PostInstallLog() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
     }
 
@@ -321,12 +321,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetProfileUserIDByIP", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetProfileUserIDByIP", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_GetProfileUserIDByIP, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetProfileUserIDByIP() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetProfileUserIDByIP() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -360,12 +360,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetIPAddressByProfileUserID", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetIPAddressByProfileUserID", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_GetIPAddressByProfileUserID, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetIPAddressByProfileUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetIPAddressByProfileUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -384,13 +384,13 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetSWIDByCustomerUserID", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetSWIDByCustomerUserID", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_GetSWIDByCustomerUserID, new object[] { DataSetTable });
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetSWIDByCustomerUserID RETURN", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetSWIDByCustomerUserID RETURN", System.Diagnostics.EventLogEntryType.Information);
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetSWIDByCustomerUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetSWIDByCustomerUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
     }
 
@@ -410,12 +410,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: SetSWIDToCustomerUserID", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: SetSWIDToCustomerUserID", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_SetSWIDToCustomerUserID, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::SetSWIDToCustomerUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::SetSWIDToCustomerUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -437,12 +437,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: RemoveSWIDFromCustomerUserID", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: RemoveSWIDFromCustomerUserID", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_RemoveSWIDFromCustomerUserID, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::RemoveSWIDFromCustomerUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::RemoveSWIDFromCustomerUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -462,12 +462,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetCustomerUserIDByProfileUserName", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetCustomerUserIDByProfileUserName", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_GetCustomerUserIDByProfileUserName, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetCustomerUserIDByProfileUserName() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetCustomerUserIDByProfileUserName() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
     }
 
@@ -485,12 +485,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetProfileUserIDByProfileUserName", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetProfileUserIDByProfileUserName", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_GetProfileUserIDByProfileUserName, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetProfileUserIDByProfileUserName() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetProfileUserIDByProfileUserName() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -526,12 +526,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetProfileUserNameByProfileUserID", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: GetProfileUserNameByProfileUserID", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_GetProfileUserNameByProfileUserID, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetProfileUserNameByProfileUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::GetProfileUserNameByProfileUserID() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -553,12 +553,12 @@ public class CRMApi
         DataSetTable = Post(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: CheckProfileUserAndPassword", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: CheckProfileUserAndPassword", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_CheckProfileUserAndPassword, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::CheckProfileUserAndPassword() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::CheckProfileUserAndPassword() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }
@@ -577,19 +577,19 @@ public class CRMApi
         if ("-99" == ProfileUserName || "" == ProfileUserName)
         {
             // do not send keep alive
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::KeepAlive() ProfileUserName==" + ProfileUserName, System.Diagnostics.EventLogEntryType.Warning);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::KeepAlive() ProfileUserName==" + ProfileUserName, System.Diagnostics.EventLogEntryType.Warning);
             return;
         }
 
         DataSetTable = PostKeepAlive(data);
         try
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: KeepAlive", System.Diagnostics.EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi.cs: KeepAlive", System.Diagnostics.EventLogEntryType.Information);
             m_Form.Invoke(m_CB_KeepAlive, new object[] { DataSetTable });
         }
         catch (System.Exception ex)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::KeepAlive() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_CRMAPI, true, "CRMApi::KeepAlive() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
     }

@@ -37,6 +37,8 @@ public static class MiredexDEF
     //service
     public static String MIREDEX_MID_CRM_URL = "http://service.isp.example/tochnanew/bup";
     public static String MIREDEX_KEEP_ALIVE_URL = "http://service.isp.example/RS/keep_alive.php";
+    public static String MIREDEX_MID_CRM_URL_BACKUP = "http://service.isp.example/tochnanew/bup";
+    public static String MIREDEX_KEEP_ALIVE_URL_BACKUP = "http://service.isp.example/RS/keep_alive.php";
     public static String MIREDEX_WHATISMYIP_URL = "http://service.isp.example/tochnanew/ip.php"; 
 
     //redirect ip (are obsolete)
@@ -61,6 +63,8 @@ public static class MiredexDEF
     public static bool MIREDEX_QUIET_INSTALL = false; //flag for the hpq success in the full install process
     public static bool MIREDEX_FULL_INSTALL_UPDATE = false; //flag for the hpq success in the full install process for update
     public static bool MIREDEX_FULL_INSTALL_NODRIVER = false; //flag for the hpq success in the full install process
+    public static bool MIREDEX_DRIVERONLY = false; //full install: install the driver alone (-driver)
+    public static bool SKIP_RUNNFSERV_EXE = false; //full install: do not start ralsaza at the end (-skiprunnfserv)
 
     //file names
     public static String MIREDEX_NAME_VPN_DIALER = "Internet Miredex VPN";
@@ -106,6 +110,8 @@ public static class MiredexDEF
     public static String MIREDEX_LOG_VALIDATEUSER = "ValidateUSER";
     public static String MIREDEX_LOG_PRE_INSTALL = "PreInstall";
     public static String MIREDEX_LOG_INI = "MiredexINI";    
+    public static String MIREDEX_LOG_NFMAIN = "NF_Main";
+    public static String MIREDEX_LOG_CONTROL = "CONTROL";
 
     //encryption key
     public static String MIREDEX_ENCRYPTION_KEY = "ENCRYPTION_KEY_PLACEHOLDER";
@@ -122,6 +128,7 @@ public static class MiredexDEF
     public static int MIREDEX_WAIT_RALSAZA_START = 20 * 1000;
     public static int MIREDEX_WAIT_RALSAZA_LOOP = 500;
     public static int MIREDEX_WAIT_SVCHOST_TS = 5 * 1000;
+    public static int MIREDEX_WAIT_NFWD_TS = 5 * 1000;
     public static int MIREDEX_WAIT_WATCHDOG = 500;
     public static int MIREDEX_WAIT_WATCHDOG_AUTOSTART = 3000;
     public static int MIREDEX_WAIT_WATCHDOG_RUNASADMIN = 3000;
@@ -159,6 +166,12 @@ public static class MiredexDEF
     public static bool MIREDEX_IS_OS_64_BIT = false; 
     public static bool MIREDEX_IS_DIALING_NOW = false;
     public static bool MIREDEX_AUTOMATIC_CONNECT = false;
+    public static bool MIREDEX_BLOCK_NOW = false;
+    public static int MIREDEX_RECONNECT = 3; //how many times ConnectAgain dials before it gives up
+    public static int MIREDEX_COUNTER_RECONNECT = 0;
+    public static bool MIREDEX_DIALER_DISCONNECT_CLICKED = false;
+    public static bool MIREDEX_DIALER_DONE = false;
+    public static String MIREDEX_CURRENT_PROFILE_USER_NAME = "";
 
     //ini file definition
     public static String MIREDEX_INI_FILE_LOCATION = String.Format(@"{0}\RalsaZa.ini", MiredexDEF.MIREDEX_MAIN_PATH);
@@ -241,4 +254,20 @@ public static class MiredexDEF
     public static bool OBVAZO_PACKAGE = false;
     public static bool MIREDEX_SERVICE_SHOW_BALOON = false;    
     public static bool MIREDEX_KEEPALIVE_STOP = true;
+
+    /// <summary>
+    /// The install folder is the folder of the running program; the paths built from it follow.
+    /// The setting MIREDEX_REG_WEB_RIMONCONFIG, where the environment holds it, gives the web
+    /// location of the config file.
+    /// </summary>
+    public static void InitPaths()
+    {
+        MIREDEX_MAIN_PATH = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+        MIREDEX_LOCAL_CONFIG_FILE_LOCATION = String.Format(@"{0}\MiredexConfig", MIREDEX_MAIN_PATH);
+        MIREDEX_INI_FILE_LOCATION = String.Format(@"{0}\RalsaZa.ini", MIREDEX_MAIN_PATH);
+        MIREDEX_LOG_LOCATION = MIREDEX_MAIN_PATH + @"\MiredexLog.evtx";
+        String strWebConfig = Environment.GetEnvironmentVariable(MIREDEX_REG_WEB_RIMONCONFIG);
+        if (!String.IsNullOrEmpty(strWebConfig))
+            MIREDEX_WEB_CONFIG_FILE = strWebConfig;
+    }
 }

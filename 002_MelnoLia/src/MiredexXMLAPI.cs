@@ -100,7 +100,7 @@ XmlApi
 		}
 		catch (Exception e)
 		{
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetMiredexVersionXML() " + e.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetMiredexVersionXML() " + e.Message, System.Diagnostics.EventLogEntryType.Error);
 
 			return "-99";
 		}
@@ -117,7 +117,7 @@ XmlApi
 		}
 		catch (Exception e)
 		{
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetMiredexVersionDRV() " + e.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetMiredexVersionDRV() " + e.Message, System.Diagnostics.EventLogEntryType.Error);
 
 			return "-99";
 		}
@@ -134,7 +134,7 @@ XmlApi
 		}
 		catch (Exception e)
 		{
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetMiredexVersionSVC() " + e.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetMiredexVersionSVC() " + e.Message, System.Diagnostics.EventLogEntryType.Error);
 
 			return "-99";
 		}
@@ -185,7 +185,7 @@ XmlApi
         {
             MessageBox.Show("Error: XmlApi - GetLangLabel: " + ex.ToString());
 
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetLangLabel() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_XMLAPI, true, "XmlApi::GetLangLabel() " + ex.Message, System.Diagnostics.EventLogEntryType.Error);
         }
 
         // Label texts store line breaks as the two characters backslash and n; they are turned

@@ -122,7 +122,7 @@ public class NF_MiredexConfig
                 {
                     if (!GetConfigFile(true, true))
                     {
-                        MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFileThread - Local MiredexConfig Retrieve Error", EventLogEntryType.Error);
+                        LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFileThread - Local MiredexConfig Retrieve Error", EventLogEntryType.Error);
                     }
                 }
             }
@@ -183,7 +183,7 @@ public class NF_MiredexConfig
                 {
                     if (!GetConfigFile(true, true))
                     {
-                        MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFileThreadRunOnce - Local MiredexConfig Retrieve Error", EventLogEntryType.Error);
+                        LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFileThreadRunOnce - Local MiredexConfig Retrieve Error", EventLogEntryType.Error);
                     }
                 }
             }
@@ -206,7 +206,7 @@ public class NF_MiredexConfig
         }
         catch (System.Exception excep)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFileThreadRunOnce - ERROR: " + excep.Message, EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFileThreadRunOnce - ERROR: " + excep.Message, EventLogEntryType.Error);
         }
 
 
@@ -245,7 +245,7 @@ public class NF_MiredexConfig
         }
         catch (System.Exception excep)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "WriteLocalConfigFile Error: " + excep.Message, EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "WriteLocalConfigFile Error: " + excep.Message, EventLogEntryType.Error);
             m_InUse = false;
             return false;
         }
@@ -264,13 +264,13 @@ public class NF_MiredexConfig
             m_strFile = m_Reader.ReadToEnd();
             m_Reader.Close();
 
-            string strDecodeFile = XOREncryptionDecryption.Decode(m_strFile, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+            string strDecodeFile = XOR.Decode(m_strFile, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
             ParseMiredexConfig(ConvertStringToStreamReader(strDecodeFile));
             blRetVal = true;
         }
         catch (System.Exception excep)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "ReadLocalConfigFile: " + excep.Message, EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "ReadLocalConfigFile: " + excep.Message, EventLogEntryType.Error);
             blRetVal = false;
         }
 
@@ -298,11 +298,11 @@ public class NF_MiredexConfig
 
         if (blRetVal)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "ReadLocalConfigFile: SUCCESS", EventLogEntryType.Information);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "ReadLocalConfigFile: SUCCESS", EventLogEntryType.Information);
         }
         else
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "ReadLocalConfigFile: ERROR", EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "ReadLocalConfigFile: ERROR", EventLogEntryType.Error);
             return blRetVal;
         }
 
@@ -352,7 +352,7 @@ public class NF_MiredexConfig
                     {
                         if (!ReadLocalConfigFile())
                         {
-                            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: blMiredexConfigLOCAL ERROR", EventLogEntryType.Error);
+                            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: blMiredexConfigLOCAL ERROR", EventLogEntryType.Error);
                             blRetVal = false;
                             return blRetVal;
                         }
@@ -385,12 +385,12 @@ public class NF_MiredexConfig
                 m_strFile = m_Reader.ReadToEnd();
                 m_Reader.Close();
 
-                string strDecodeFile = XOREncryptionDecryption.Decode(m_strFile, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+                string strDecodeFile = XOR.Decode(m_strFile, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
                 ParseMiredexConfig(ConvertStringToStreamReader(strDecodeFile));
             }
             catch (System.Exception excep)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: " + excep.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: " + excep.Message, EventLogEntryType.Error);
                 blRetVal = false;
                 return blRetVal;
             }
@@ -422,11 +422,11 @@ public class NF_MiredexConfig
 
             if (blRetVal)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: SUCCESS", EventLogEntryType.Information);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: SUCCESS", EventLogEntryType.Information);
             }
             else
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: ERROR", EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "GetConfigFile: ERROR", EventLogEntryType.Error);
                 return blRetVal;
             }
 
@@ -451,8 +451,8 @@ public class NF_MiredexConfig
         try
         {
             // Startup procedures
-            if (m_ini_MiredexMidCrmUrl != null) MiredexDEF.MIREDEX_MID_CRM_URL = XOREncryptionDecryption.Decode(m_ini_MiredexMidCrmUrl, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
-            if (m_ini_MiredexWhatIsMyIP != null) MiredexDEF.MIREDEX_WHATISMYIP_URL = XOREncryptionDecryption.Decode(m_ini_MiredexWhatIsMyIP, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+            if (m_ini_MiredexMidCrmUrl != null) MiredexDEF.MIREDEX_MID_CRM_URL = XOR.Decode(m_ini_MiredexMidCrmUrl, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+            if (m_ini_MiredexWhatIsMyIP != null) MiredexDEF.MIREDEX_WHATISMYIP_URL = XOR.Decode(m_ini_MiredexWhatIsMyIP, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
 
             MiredexDEF.MIREDEX_UPDATE_URL_SVC_MIREDEX = m_ini_MiredexUpdateUrlSVC_Miredex;
             MiredexDEF.MIREDEX_UPDATE_URL_SVC_SELMEVEL = m_ini_MiredexUpdateUrlSVC_Selmevel;
@@ -504,14 +504,14 @@ public class NF_MiredexConfig
 
             MiredexDEF.MIREDEX_WAIT_CONFIG_FILE = int.Parse(m_ini_MiredexWaitConfigFile);
 
-            if(m_ini_MiredexUsernameCRM != null) MiredexDEF.MIREDEX_USERNAME_CRM = XOREncryptionDecryption.Decode(m_ini_MiredexUsernameCRM, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
-            if (m_ini_MiredexPasswordCRM != null) MiredexDEF.MIREDEX_PASSWORD_CRM = XOREncryptionDecryption.Decode(m_ini_MiredexPasswordCRM, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+            if(m_ini_MiredexUsernameCRM != null) MiredexDEF.MIREDEX_USERNAME_CRM = XOR.Decode(m_ini_MiredexUsernameCRM, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+            if (m_ini_MiredexPasswordCRM != null) MiredexDEF.MIREDEX_PASSWORD_CRM = XOR.Decode(m_ini_MiredexPasswordCRM, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
 
             for (int i = 0; i < m_ini_MiredexPassIP.Length; i++)
             {
                 if (m_ini_MiredexPassIP[i] != null)
                 {
-                    MiredexDEF.MIREDEX_PASS_IP[i] = XOREncryptionDecryption.Decode(m_ini_MiredexPassIP[i], MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+                    MiredexDEF.MIREDEX_PASS_IP[i] = XOR.Decode(m_ini_MiredexPassIP[i], MiredexDEF.MIREDEX_ENCRYPTION_KEY);
                 }
                 else
                 {
@@ -522,7 +522,7 @@ public class NF_MiredexConfig
         }
         catch (System.Exception excep)
         {
-            MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "FillMiredexDEF: " + excep.Message, EventLogEntryType.Error);
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "FillMiredexDEF: " + excep.Message, EventLogEntryType.Error);
         }
     }
     //-------------------------------------
@@ -545,193 +545,193 @@ public class NF_MiredexConfig
 
             if (strParsingMode == "[STARTUP]")
             {
-                if (temp.ToUpper().StartsWith("MiredexMidCrmUrl=".ToUpper()) & temp.Length > 15)
+                if (temp.ToUpper().StartsWith("MiredexMidCrmUrl=".ToUpper()) & temp.Length > 17)
                 {
-                    m_ini_MiredexMidCrmUrl = temp.Substring(15);
+                    m_ini_MiredexMidCrmUrl = temp.Substring(17);
                     m_ini_TEST = m_ini_MiredexMidCrmUrl;
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWhatIsMyIP=".ToUpper()) & temp.Length > 16)
+                if (temp.ToUpper().StartsWith("MiredexWhatIsMyIP=".ToUpper()) & temp.Length > 18)
                 {
-                    m_ini_MiredexWhatIsMyIP = temp.Substring(16);
+                    m_ini_MiredexWhatIsMyIP = temp.Substring(18);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWebSite=".ToUpper()) & temp.Length > 13)
+                if (temp.ToUpper().StartsWith("MiredexWebSite=".ToUpper()) & temp.Length > 15)
                 {
-                    m_ini_MiredexWebSite = temp.Substring(13);
+                    m_ini_MiredexWebSite = temp.Substring(15);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlSVC_Selmevel=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlSVC_Selmevel=".ToUpper()) & temp.Length > 29)
                 {
-                    m_ini_MiredexUpdateUrlSVC_Selmevel = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlSVC_Selmevel = temp.Substring(29);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlSVC_Miredex=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlSVC_Miredex=".ToUpper()) & temp.Length > 28)
                 {
-                    m_ini_MiredexUpdateUrlSVC_Miredex = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlSVC_Miredex = temp.Substring(28);
                 }
 
                 // Just for support old MiredexService for Miredex only.
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlSVC=".ToUpper()) & temp.Length > 18)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlSVC=".ToUpper()) & temp.Length > 20)
                 {
-                    m_ini_MiredexUpdateUrlSVC = temp.Substring(18);
+                    m_ini_MiredexUpdateUrlSVC = temp.Substring(20);
                 }
                 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlXML_Miredex=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlXML_Miredex=".ToUpper()) & temp.Length > 28)
                 {
-                    m_ini_MiredexUpdateUrlXML_Miredex = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlXML_Miredex = temp.Substring(28);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlXML_Selmevel=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlXML_Selmevel=".ToUpper()) & temp.Length > 29)
                 {
-                    m_ini_MiredexUpdateUrlXML_Selmevel = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlXML_Selmevel = temp.Substring(29);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlTEST_Miredex=".ToUpper()) & temp.Length > 25)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlTEST_Miredex=".ToUpper()) & temp.Length > 29)
                 {
-                    m_ini_MiredexUpdateUrlTEST_Miredex = temp.Substring(25);
+                    m_ini_MiredexUpdateUrlTEST_Miredex = temp.Substring(29);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlTEST_Selmevel=".ToUpper()) & temp.Length > 25)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlTEST_Selmevel=".ToUpper()) & temp.Length > 30)
                 {
-                    m_ini_MiredexUpdateUrlTEST_Selmevel = temp.Substring(25);
+                    m_ini_MiredexUpdateUrlTEST_Selmevel = temp.Substring(30);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlERR_Miredex=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlERR_Miredex=".ToUpper()) & temp.Length > 28)
                 {
-                    m_ini_MiredexUpdateUrlERR_Miredex = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlERR_Miredex = temp.Substring(28);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlERR_Selmevel=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlERR_Selmevel=".ToUpper()) & temp.Length > 29)
                 {
-                    m_ini_MiredexUpdateUrlERR_Selmevel = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlERR_Selmevel = temp.Substring(29);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlDRV=".ToUpper()) & temp.Length > 18)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlDRV=".ToUpper()) & temp.Length > 20)
                 {
-                    m_ini_MiredexUpdateUrlDRV = temp.Substring(18);
+                    m_ini_MiredexUpdateUrlDRV = temp.Substring(20);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlDRV_Miredex=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlDRV_Miredex=".ToUpper()) & temp.Length > 28)
                 {
-                    m_ini_MiredexUpdateUrlDRV_Miredex = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlDRV_Miredex = temp.Substring(28);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUpdateUrlDRV_Selmevel=".ToUpper()) & temp.Length > 24)
+                if (temp.ToUpper().StartsWith("MiredexUpdateUrlDRV_Selmevel=".ToUpper()) & temp.Length > 29)
                 {
-                    m_ini_MiredexUpdateUrlDRV_Selmevel = temp.Substring(24);
+                    m_ini_MiredexUpdateUrlDRV_Selmevel = temp.Substring(29);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexConfig2=".ToUpper()) & temp.Length > 13)
+                if (temp.ToUpper().StartsWith("MiredexConfig2=".ToUpper()) & temp.Length > 15)
                 {
-                    m_ini_MiredexConfig2 = temp.Substring(13);
+                    m_ini_MiredexConfig2 = temp.Substring(15);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexDialTarget=".ToUpper()) & temp.Length > 16)
+                if (temp.ToUpper().StartsWith("MiredexDialTarget=".ToUpper()) & temp.Length > 18)
                 {
-                    m_ini_MiredexDialTarget = temp.Substring(16);
+                    m_ini_MiredexDialTarget = temp.Substring(18);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWaitVerfiyUser=".ToUpper()) & temp.Length > 20)
+                if (temp.ToUpper().StartsWith("MiredexWaitVerfiyUser=".ToUpper()) & temp.Length > 22)
                 {
-                    m_ini_MiredexWaitVerfiyUser = temp.Substring(20);
+                    m_ini_MiredexWaitVerfiyUser = temp.Substring(22);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWaitGetIP=".ToUpper()) & temp.Length > 15)
+                if (temp.ToUpper().StartsWith("MiredexWaitGetIP=".ToUpper()) & temp.Length > 17)
                 {
-                    m_ini_MiredexWaitGetIP = temp.Substring(15);
+                    m_ini_MiredexWaitGetIP = temp.Substring(17);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWaitCRM=".ToUpper()) & temp.Length > 13)
+                if (temp.ToUpper().StartsWith("MiredexWaitCRM=".ToUpper()) & temp.Length > 15)
                 {
-                    m_ini_MiredexWaitCRM = temp.Substring(13);
+                    m_ini_MiredexWaitCRM = temp.Substring(15);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWaitKeepAlive=".ToUpper()) & temp.Length > 19)
+                if (temp.ToUpper().StartsWith("MiredexWaitKeepAlive=".ToUpper()) & temp.Length > 21)
                 {
-                    m_ini_MiredexWaitKeepAlive = temp.Substring(19);
-                }
-
-
-                if (temp.ToUpper().StartsWith("MiredexTestModeHour=".ToUpper()) & temp.Length > 18)
-                {
-                    m_ini_MiredexTestModeHour = temp.Substring(18);
-                }
-
-                if (temp.ToUpper().StartsWith("MiredexTestModeMinute=".ToUpper()) & temp.Length > 20)
-                {
-                    m_ini_MiredexTestModeMinute = temp.Substring(20);
-                }
-
-                if (temp.ToUpper().StartsWith("MiredexTestModeSecond=".ToUpper()) & temp.Length > 20)
-                {
-                    m_ini_MiredexTestModeSecond = temp.Substring(20);
+                    m_ini_MiredexWaitKeepAlive = temp.Substring(21);
                 }
 
 
-                if (temp.ToUpper().StartsWith("MiredexVersionSVC=".ToUpper()) & temp.Length > 16)
+                if (temp.ToUpper().StartsWith("MiredexTestModeHour=".ToUpper()) & temp.Length > 20)
                 {
-                    m_ini_MiredexVersionSVC = temp.Substring(16);
-                }
-                
-                if (temp.ToUpper().StartsWith("MiredexVersionXML=".ToUpper()) & temp.Length > 16)
-                {
-                    m_ini_MiredexVersionXML = temp.Substring(16);
+                    m_ini_MiredexTestModeHour = temp.Substring(20);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexVersionDRV=".ToUpper()) & temp.Length > 16)
+                if (temp.ToUpper().StartsWith("MiredexTestModeMinute=".ToUpper()) & temp.Length > 22)
                 {
-                    m_ini_MiredexVersionDRV = temp.Substring(16);
+                    m_ini_MiredexTestModeMinute = temp.Substring(22);
+                }
+
+                if (temp.ToUpper().StartsWith("MiredexTestModeSecond=".ToUpper()) & temp.Length > 22)
+                {
+                    m_ini_MiredexTestModeSecond = temp.Substring(22);
+                }
+
+
+                if (temp.ToUpper().StartsWith("MiredexVersionSVC=".ToUpper()) & temp.Length > 18)
+                {
+                    m_ini_MiredexVersionSVC = temp.Substring(18);
                 }
                 
-                if (temp.ToUpper().StartsWith("MiredexService=".ToUpper()) & temp.Length > 13)
+                if (temp.ToUpper().StartsWith("MiredexVersionXML=".ToUpper()) & temp.Length > 18)
                 {
-                    m_ini_MiredexService = temp.Substring(13);
+                    m_ini_MiredexVersionXML = temp.Substring(18);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexAdslEND=".ToUpper()) & temp.Length > 13)
+                if (temp.ToUpper().StartsWith("MiredexVersionDRV=".ToUpper()) & temp.Length > 18)
                 {
-                    m_ini_MiredexAdslEND = temp.Substring(13);
+                    m_ini_MiredexVersionDRV = temp.Substring(18);
+                }
+                
+                if (temp.ToUpper().StartsWith("MiredexService=".ToUpper()) & temp.Length > 15)
+                {
+                    m_ini_MiredexService = temp.Substring(15);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexWaitConfigFile=".ToUpper()) & temp.Length > 20)
+                if (temp.ToUpper().StartsWith("MiredexAdslEND=".ToUpper()) & temp.Length > 15)
                 {
-                    m_ini_MiredexWaitConfigFile = temp.Substring(20);
+                    m_ini_MiredexAdslEND = temp.Substring(15);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexUsernameCRM=".ToUpper()) & temp.Length > 17)
+                if (temp.ToUpper().StartsWith("MiredexWaitConfigFile=".ToUpper()) & temp.Length > 22)
                 {
-                    m_ini_MiredexUsernameCRM = temp.Substring(17);
+                    m_ini_MiredexWaitConfigFile = temp.Substring(22);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexPasswordCRM=".ToUpper()) & temp.Length > 17)
+                if (temp.ToUpper().StartsWith("MiredexUsernameCRM=".ToUpper()) & temp.Length > 19)
                 {
-                    m_ini_MiredexPasswordCRM = temp.Substring(17);
+                    m_ini_MiredexUsernameCRM = temp.Substring(19);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexRedirectIP=".ToUpper()) & temp.Length > 16)
+                if (temp.ToUpper().StartsWith("MiredexPasswordCRM=".ToUpper()) & temp.Length > 19)
                 {
-                    m_ini_MiredexRedirectIP = temp.Substring(16);
+                    m_ini_MiredexPasswordCRM = temp.Substring(19);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_HE=".ToUpper()) & temp.Length > 21)
+                if (temp.ToUpper().StartsWith("MiredexRedirectIP=".ToUpper()) & temp.Length > 18)
                 {
-                    m_ini_MiredexRedirectPORT_HE = temp.Substring(21);
+                    m_ini_MiredexRedirectIP = temp.Substring(18);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_EN=".ToUpper()) & temp.Length > 21)
+                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_HE=".ToUpper()) & temp.Length > 23)
                 {
-                    m_ini_MiredexRedirectPORT_EN = temp.Substring(21);
+                    m_ini_MiredexRedirectPORT_HE = temp.Substring(23);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_Selmevel_HE=".ToUpper()) & temp.Length > 27)
+                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_EN=".ToUpper()) & temp.Length > 23)
                 {
-                    m_ini_MiredexRedirectPORT_Selmevel_HE = temp.Substring(27);
+                    m_ini_MiredexRedirectPORT_EN = temp.Substring(23);
                 }
 
-                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_Selmevel_EN=".ToUpper()) & temp.Length > 27)
+                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_Selmevel_HE=".ToUpper()) & temp.Length > 32)
                 {
-                    m_ini_MiredexRedirectPORT_Selmevel_EN = temp.Substring(27);
+                    m_ini_MiredexRedirectPORT_Selmevel_HE = temp.Substring(32);
+                }
+
+                if (temp.ToUpper().StartsWith("MiredexRedirectPORT_Selmevel_EN=".ToUpper()) & temp.Length > 32)
+                {
+                    m_ini_MiredexRedirectPORT_Selmevel_EN = temp.Substring(32);
                 }
             }
 

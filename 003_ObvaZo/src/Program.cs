@@ -31,17 +31,17 @@ namespace ObvaZo
             else
             {
                 string migdarStr = MiredexReg.Read(MiredexDEF.MIREDEX_REG_SETTINGS_Migdar, false);
-                // Anything but the ETROG value selects MIREDEX, so the two flags always end up
+                // Anything but the SELMEVEL value selects MIREDEX, so the two flags always end up
                 // opposite.
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_ETROG == migdarStr)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL == migdarStr)
                 {
-                    MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_ETROG_BOOL = true;
+                    MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = true;
                     MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_MIREDEX_BOOL = false;
                 }
                 else
                 {
                     MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_MIREDEX_BOOL = true;
-                    MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_ETROG_BOOL = false;
+                    MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = false;
                 }
 
 

@@ -13,6 +13,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DotRas;
 using nfapinet;
+using DotRas.MelnoLia;
 
 namespace ralsaza
 {
@@ -833,7 +834,7 @@ namespace ralsaza
                 this.Icon = ralsaza.Properties.Resources.nf_icon_green_Selmevel;
 
                 Icon iconGray;
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                 {
                     iconGray = ralsaza.Properties.Resources.nf_icon_gray_Selmevel;
                 }
@@ -846,7 +847,7 @@ namespace ralsaza
                 contextMenuStripSRV.RightToLeft = XmlApi.GetRightToLeft();
                 if (RightToLeft.Yes == XmlApi.GetRightToLeft())
                 {
-                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                     {
                         contextMenuStripSRV.BackgroundImage = ralsaza.Properties.Resources.MiredexBG_Menu_Fade_HE_Selmevel;
                     }
@@ -857,7 +858,7 @@ namespace ralsaza
                 }
                 else
                 {
-                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                     {
                         contextMenuStripSRV.BackgroundImage = ralsaza.Properties.Resources.MiredexBG_Menu_Fade_EN_Selmevel;
                     }
@@ -1087,7 +1088,7 @@ namespace ralsaza
             try
             {
 				uint redirect_ip_port;
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                 {
                     if (1 == XmlApi.GetLangID())			//Hebrew
                     {
@@ -1242,7 +1243,7 @@ namespace ralsaza
                 //Language XML
                 if (IsNewVersion(MiredexDEF.MIREDEX_VERSION_XML_LOCAL, MiredexDEF.MIREDEX_VERSION_XML))
                 {
-                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                     {
                         if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_XML_SELMEVEL).Contains("MIREDEX_VERSION_XML_LOCAL"))
                         {
@@ -1294,7 +1295,7 @@ namespace ralsaza
                 CONTROL.SetContextRTL(blRTL);
 
                 //TEST FILE
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                 {
                     if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_TEST_SELMEVEL).Contains("[TEST_0]"))
                     {
@@ -1310,7 +1311,7 @@ namespace ralsaza
                 }
 
                 //ERR FILE
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                 {
                     if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_ERR_SELMEVEL).Contains("[DIALER_ERROR_0]"))
                     {
@@ -2450,7 +2451,7 @@ namespace ralsaza
                 switch (iState)
                 {
                     case 0:						//iconGreen		display allowed
-                        if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                        if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                         {
                             this.m_NotifyIcon.Icon = ralsaza.Properties.Resources.nf_icon_green_Selmevel;
                         }
@@ -2465,7 +2466,7 @@ namespace ralsaza
                         }
                         break;
                     case 1:						//iconGray		display blocked
-                        if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                        if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                         {
                             this.m_NotifyIcon.Icon = ralsaza.Properties.Resources.nf_icon_gray_Selmevel;
                         }
@@ -2762,7 +2763,7 @@ namespace ralsaza
                 {
                     MiredexDEF.MIREDEX_DIALER_DISCONNECT_CLICKED = true;
                     MiredexDEF.MIREDEX_BLOCK_NOW = true;			//SAVE TIME
-                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                    if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                     {
                         m_NotifyIcon.Icon = ralsaza.Properties.Resources.nf_icon_gray_Selmevel;
                     }
@@ -2886,7 +2887,7 @@ namespace ralsaza
 				{
 					contextMenuStripSRV.RightToLeft = System.Windows.Forms.RightToLeft.No;
 				}
-				if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+				if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
 				{
 					contextMenuStripSRV.BackgroundImage = ralsaza.Properties.Resources.MiredexBG_Menu_Fade_HE_Selmevel;
 				}

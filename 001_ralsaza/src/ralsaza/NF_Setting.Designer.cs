@@ -324,7 +324,7 @@ namespace ralsaza
             // 
             // pictureBox1
             // 
-            this.pictureBox1.BackgroundImage = global::ralsaza.Properties.Resources.MiredexTOP_Install2_Etrog;
+            this.pictureBox1.BackgroundImage = global::ralsaza.Properties.Resources.MiredexTOP_Install2_Selmevel;
             this.pictureBox1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.pictureBox1.Location = new System.Drawing.Point(-43, 0);
             this.pictureBox1.Name = "pictureBox1";

@@ -33,10 +33,10 @@ namespace ralsaza
         {
             try
             {
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_ETROG_BOOL)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                 {
-                    this.pictureBox1.BackgroundImage = ralsaza.Properties.Resources.MiredexTOP_Install2_Etrog;
-                    this.Icon = ralsaza.Properties.Resources.nf_icon_green_Etrog;
+                    this.pictureBox1.BackgroundImage = ralsaza.Properties.Resources.MiredexTOP_Install2_Selmevel;
+                    this.Icon = ralsaza.Properties.Resources.nf_icon_green_Selmevel;
                 }
                 else
                 {

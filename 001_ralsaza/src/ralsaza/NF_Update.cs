@@ -22,7 +22,7 @@ namespace ralsaza
         {
             try
             {
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL == true)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL == true)
                 {
                     pictureBox1.BackgroundImage = global::ralsaza.Properties.Resources.MiredexTOP_Install2_Selmevel;
                     this.Icon = global::ralsaza.Properties.Resources.nf_icon_green_Selmevel;
@@ -126,7 +126,7 @@ namespace ralsaza
 
                 if (MiredexDEF.MIREDEX_VERSION_DRV_LOCAL != MiredexDEF.MIREDEX_VERSION_DRV)
                 {
-                    if (true == MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                    if (true == MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                     {
                         sUrlToReadFileFrom = MiredexDEF.MIREDEX_UPDATE_URL_DRV_SELMEVEL;
                     }
@@ -137,7 +137,7 @@ namespace ralsaza
                 }
                 else if (MiredexDEF.MIREDEX_VERSION_SVC_LOCAL != MiredexDEF.MIREDEX_VERSION_SVC)
                 {
-                    if (true == MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                    if (true == MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                     {
                         sUrlToReadFileFrom = MiredexDEF.MIREDEX_UPDATE_URL_SVC_SELMEVEL;
                     }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DotRas.MelnoLia;
 
 namespace ralsaza
 {
@@ -588,7 +589,7 @@ namespace ralsaza
         {
             try
             {
-                if (MiredexDEF.MIREDEX_REG_SETTINGS_Calsatec_SELMEVEL_BOOL)
+                if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
                 {
                     pictureBox1.BackgroundImage = ralsaza.Properties.Resources.MiredexTOP_Install2_Selmevel;
                     this.Icon = ralsaza.Properties.Resources.nf_icon_green_Selmevel;

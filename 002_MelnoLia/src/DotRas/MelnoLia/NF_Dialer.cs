@@ -6,6 +6,7 @@ using System.IO;
 using System.Net; 
 using System.Net.NetworkInformation; 
 using System.Diagnostics;
+using ralsaza;
 
 namespace DotRas.MelnoLia
 {
@@ -244,7 +245,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "DisconnectDialer: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "DisconnectDialer: " + ex.Message, EventLogEntryType.Error);
 
                 this.progressBar1.Visible = false;
                 this.btnCancel.Visible = false;
@@ -459,7 +460,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "GetStatus: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "GetStatus: " + ex.Message, EventLogEntryType.Error);
 
                 blRet = false;
             }
@@ -602,7 +603,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "GetStatus: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "GetStatus: " + ex.Message, EventLogEntryType.Error);
 
                 blRet = false;
             }
@@ -704,7 +705,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "CreateDialers: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "CreateDialers: " + ex.Message, EventLogEntryType.Error);
 
             }
         }
@@ -740,7 +741,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "ConnectVPN: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "ConnectVPN: " + ex.Message, EventLogEntryType.Error);
             }
         }
 
@@ -762,7 +763,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "ConnectDSL: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "ConnectDSL: " + ex.Message, EventLogEntryType.Error);
             }
 
             this.progressBar1.Visible = false;
@@ -789,7 +790,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "DisConnectVPN: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "DisConnectVPN: " + ex.Message, EventLogEntryType.Error);
 
             }
 
@@ -815,7 +816,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "DisConnectDSL: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "DisConnectDSL: " + ex.Message, EventLogEntryType.Error);
 
             }
 
@@ -888,7 +889,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "btnConnect: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "btnConnect: " + ex.Message, EventLogEntryType.Error);
 
                 progressBar1.Visible = false;
                 btnCancel.Visible = false;
@@ -936,7 +937,7 @@ namespace DotRas.MelnoLia
                     // decrypt it (reverse of encryption)
                     if (false == MiredexDEF.MIREDEX_USE_INI_FILE)
                     {
-                        m_strPassword = XOREncryptionDecryption.Decode(m_strPassword, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+                        m_strPassword = XOR.Decode(m_strPassword, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
                     }
                 }
                 else
@@ -948,7 +949,7 @@ namespace DotRas.MelnoLia
 
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "GetRegistryValues: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "GetRegistryValues: " + ex.Message, EventLogEntryType.Error);
 
             }
         }
@@ -1020,7 +1021,7 @@ namespace DotRas.MelnoLia
             }
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "Dialer_DialCompleted: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "Dialer_DialCompleted: " + ex.Message, EventLogEntryType.Error);
                 m_blConnectionSuccess = false;
 
             }
@@ -1052,7 +1053,7 @@ namespace DotRas.MelnoLia
             }
             catch (Exception ex)
             {
-                MiredexLog.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "Dialer_StateChanged: " + ex.Message, EventLogEntryType.Error);
+                LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFDIALER, true, "Dialer_StateChanged: " + ex.Message, EventLogEntryType.Error);
 
             }
         }

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using Xunit;
+
+[Collection("MiredexDEF")]
+public class ConfigTests
+{
+    public ConfigTests()
+    {
+        MiredexDEF.InitPaths();
+    }
+
+    private static string Enc(string strText)
+    {
+        return XOR.Encode(strText, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
+    }
+
+    private static void WriteLocalConfig(string strService)
+    {
+        string strConfig = String.Join("\n", new string[] {
+            "[STARTUP]",
+            "MiredexMidCrmUrl=" + Enc("http://127.0.0.1:1/crm"),
+            "MiredexWhatIsMyIP=" + Enc("http://127.0.0.1:1/ip"),
+            "MiredexWebSite=127.0.0.1",
+            "MiredexUpdateUrlSVC_Miredex=http://127.0.0.1:1/R_UPDATE_SVC.exe",
+            "MiredexUpdateUrlXML_Miredex=http://127.0.0.1:1/LangSRV.xml",
+            "MiredexConfig2=http://127.0.0.1:1/MiredexConfig2",
+            "MiredexDialTarget=127.0.0.1",
+            "MiredexWaitVerfiyUser=30000", "MiredexWaitGetIP=10000", "MiredexWaitCRM=60000",
+            "MiredexWaitKeepAlive=60000", "MiredexWaitConfigFile=300000",
+            "MiredexTestModeHour=0", "MiredexTestModeMinute=15", "MiredexTestModeSecond=0",
+            "MiredexVersionSVC=2.0", "MiredexVersionXML=2.1", "MiredexVersionDRV=1.0",
+            "MiredexService=" + strService, "MiredexAdslEND=@test",
+            "MiredexUsernameCRM=" + Enc("crmuser"), "MiredexPasswordCRM=" + Enc("crmpass"),
+            "MiredexRedirectIP=127.0.0.9",
+            "MiredexRedirectPORT_HE=86", "MiredexRedirectPORT_EN=87",
+            "MiredexRedirectPORT_Selmevel_HE=88", "MiredexRedirectPORT_Selmevel_EN=89",
+            "[MIREDEX_PASS_IP]",
+            "IP_0=" + Enc("127.0.0.2"),
+            "IP_1=" + Enc("127.0.0.3") });
+        File.WriteAllText(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, Enc(strConfig));
+    }
+
+    [Fact]
+    public void ConfigFileFillsMiredexDEF()
+    {
+        WriteLocalConfig("100");
+        Assert.True(new CONFIG().GetConfigFile(false, true));
+        Assert.Equal("http://127.0.0.1:1/crm", MiredexDEF.MIREDEX_MID_CRM_URL);
+        Assert.Equal("http://127.0.0.1:1/ip", MiredexDEF.MIREDEX_WHATISMYIP_URL);
+        Assert.Equal("http://127.0.0.1:1/MiredexConfig2", MiredexDEF.MIREDEX_WEB_CONFIG2_FILE);
+        Assert.Equal(10000, MiredexDEF.MIREDEX_WAIT_GET_IP);
+        Assert.Equal(15, MiredexDEF.MIREDEX_WAIT_TESTMODE_MINUTE);
+        Assert.Equal("2.1", MiredexDEF.MIREDEX_VERSION_XML);
+        Assert.Equal("crmpass", MiredexDEF.MIREDEX_PASSWORD_CRM);
+        Assert.Equal("127.0.0.3", MiredexDEF.MIREDEX_PASS_IP[1]);
+        Assert.Equal("0.0.0.0", MiredexDEF.MIREDEX_PASS_IP[2]);
+        Assert.Equal("89", MiredexDEF.MIREDEX_REDIRECT_IP_PORT_STRING_SELMEVEL_EN);
+        Assert.Equal(new byte[] { 127, 0, 0, 9 }, MiredexDEF.MIREDEX_REDIRECT_IP_BYTES);
+        Assert.False(MiredexDEF.MIREDEX_PASS_OVERRIDE);
+    }
+
+    [Fact]
+    public void ServiceDownSetsPassOverride()
+    {
+        WriteLocalConfig(MiredexDEF.MIREDEX_SERVICE_DOWN);
+        Assert.True(new CONFIG().GetConfigFile(false, true));
+        Assert.True(MiredexDEF.MIREDEX_PASS_OVERRIDE);
+        WriteLocalConfig("100");
+        Assert.True(new CONFIG().GetConfigFile(false, true));
+    }
+
+    [Fact]
+    public void IniValueReadsBackAndIsNotPlainOnDisk()
+    {
+        Assert.True(MiredexINI.Write("TestKey", "TestValue"));
+        Assert.Equal("TestValue", MiredexINI.Read("TestKey"));
+        Assert.Equal("Err", MiredexINI.Read("NoSuchKey"));
+        Assert.DoesNotContain("TestValue", File.ReadAllText(MiredexDEF.MIREDEX_INI_FILE_LOCATION));
+    }
+
+    [Fact]
+    public void TestAndErrorFilesFillTheirArrays()
+    {
+        File.WriteAllText(MiredexDEF.MIREDEX_MAIN_PATH + @"\" + MiredexDEF.MIREDEX_NAME_RALSAZA_TST,
+            "[TEST_0]\nNAME=First\nCMD=echo one\nCONSOLE=OFF\n[TEST_1]\nNAME=Second\nCMD=echo two\nCONSOLE=ON\n");
+        File.WriteAllText(MiredexDEF.MIREDEX_MAIN_PATH + @"\" + MiredexDEF.MIREDEX_NAME_RALSAZA_ERR,
+            "[DIALER_ERROR_0]\nFINDTEXT=does not exist\nMSG=No such connection\n");
+        Test_Ini.read_test_file();
+        Err_Ini.read_error_file();
+        Assert.Equal(new string[] { "First", "Second" }, Test_Ini.m_TestName);
+        Assert.Equal("echo two", Test_Ini.m_TestCmd[1]);
+        Assert.Equal(new bool[] { false, true }, Test_Ini.m_TestConsole);
+        Assert.Equal("does not exist", Err_Ini.m_FindText[0]);
+        Assert.Equal("No such connection", Err_Ini.m_ErrorMsg[0]);
+    }
+}
