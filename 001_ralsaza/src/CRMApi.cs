@@ -213,6 +213,7 @@ public class CRMApi
             // ReadXml infers tables from whatever elements the server returns, so the DataSet's
             // shape depends on the method called.
             retDataSet.ReadXml(res.GetResponseStream());
+            res.Close();
         }
 
         catch (Exception err)
@@ -235,14 +236,14 @@ public class CRMApi
             // A failure here, or in ReadXml, leaves Post and is handled by the worker's catch.
             var res = (HttpWebResponse)req.GetResponse();
             retDataSet.ReadXml(res.GetResponseStream());
+            res.Close();
         }
 
         return retDataSet;
     }       //END::Post
 
     /// <summary>
-    /// Same primary-then-backup pattern as Post, but against the keep-alive endpoints, and it
-    /// closes the response after reading.
+    /// Same primary-then-backup pattern as Post, but against the keep-alive endpoints.
     /// </summary>
     private DataSet PostKeepAlive(string data)
     {

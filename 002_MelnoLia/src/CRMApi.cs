@@ -160,6 +160,7 @@ public class CRMApi
             m_PostData.Close();
             m_WebResp = (HttpWebResponse)m_WebReq.GetResponse();
             DataSetTable.ReadXml(m_WebResp.GetResponseStream());
+            m_WebResp.Close();
         }
         catch (System.Exception ex)
         {
@@ -208,6 +209,7 @@ public class CRMApi
             m_PostData.Close();
             m_WebResp = (HttpWebResponse)m_WebReq.GetResponse();
             DataSetTable.ReadXml(m_WebResp.GetResponseStream());
+            m_WebResp.Close();
         }
         catch (System.Exception ex)
         {

@@ -10,35 +10,12 @@ public class ConfigTests
         MiredexDEF.InitPaths();
     }
 
-    private static string Enc(string strText)
-    {
-        return XOR.Encode(strText, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
-    }
-
     private static void WriteLocalConfig(string strService)
     {
-        string strConfig = String.Join("\n", new string[] {
-            "[STARTUP]",
-            "MiredexMidCrmUrl=" + Enc("http://127.0.0.1:1/crm"),
-            "MiredexWhatIsMyIP=" + Enc("http://127.0.0.1:1/ip"),
-            "MiredexWebSite=127.0.0.1",
-            "MiredexUpdateUrlSVC_Miredex=http://127.0.0.1:1/R_UPDATE_SVC.exe",
-            "MiredexUpdateUrlXML_Miredex=http://127.0.0.1:1/LangSRV.xml",
-            "MiredexConfig2=http://127.0.0.1:1/MiredexConfig2",
-            "MiredexDialTarget=127.0.0.1",
-            "MiredexWaitVerfiyUser=30000", "MiredexWaitGetIP=10000", "MiredexWaitCRM=60000",
-            "MiredexWaitKeepAlive=60000", "MiredexWaitConfigFile=300000",
-            "MiredexTestModeHour=0", "MiredexTestModeMinute=15", "MiredexTestModeSecond=0",
-            "MiredexVersionSVC=2.0", "MiredexVersionXML=2.1", "MiredexVersionDRV=1.0",
-            "MiredexService=" + strService, "MiredexAdslEND=@test",
-            "MiredexUsernameCRM=" + Enc("crmuser"), "MiredexPasswordCRM=" + Enc("crmpass"),
-            "MiredexRedirectIP=127.0.0.9",
-            "MiredexRedirectPORT_HE=86", "MiredexRedirectPORT_EN=87",
-            "MiredexRedirectPORT_Selmevel_HE=88", "MiredexRedirectPORT_Selmevel_EN=89",
-            "[MIREDEX_PASS_IP]",
-            "IP_0=" + Enc("127.0.0.2"),
-            "IP_1=" + Enc("127.0.0.3") });
-        File.WriteAllText(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, Enc(strConfig));
+        using (TestServer server = new TestServer())
+        {
+            File.WriteAllText(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, server.EncodedConfig(strService));
+        }
     }
 
     [Fact]
@@ -46,9 +23,9 @@ public class ConfigTests
     {
         WriteLocalConfig("100");
         Assert.True(new CONFIG().GetConfigFile(false, true));
-        Assert.Equal("http://127.0.0.1:1/crm", MiredexDEF.MIREDEX_MID_CRM_URL);
-        Assert.Equal("http://127.0.0.1:1/ip", MiredexDEF.MIREDEX_WHATISMYIP_URL);
-        Assert.Equal("http://127.0.0.1:1/MiredexConfig2", MiredexDEF.MIREDEX_WEB_CONFIG2_FILE);
+        Assert.EndsWith("/crm", MiredexDEF.MIREDEX_MID_CRM_URL);
+        Assert.EndsWith("/ip", MiredexDEF.MIREDEX_WHATISMYIP_URL);
+        Assert.EndsWith("/MiredexConfig2", MiredexDEF.MIREDEX_WEB_CONFIG2_FILE);
         Assert.Equal(10000, MiredexDEF.MIREDEX_WAIT_GET_IP);
         Assert.Equal(15, MiredexDEF.MIREDEX_WAIT_TESTMODE_MINUTE);
         Assert.Equal("2.1", MiredexDEF.MIREDEX_VERSION_XML);

@@ -698,10 +698,6 @@ namespace ralsaza
                 this.Visible = false;
                 MiredexDEF.MIREDEX_BLOCK_NOW = true;
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFMAIN, true, "NF_Main_Load ENTER", EventLogEntryType.SuccessAudit);
-                if (!MiredexDEF.MIREDEX_DIALER_ONLY)
-                {
-                    StartBLOCKERThread();
-                }
                 InitializeCRM();
 
                 m_Config = new CONFIG();					//setup configuration
@@ -712,6 +708,10 @@ namespace ralsaza
                 CONTROL.InitCONTROL(this);
                 InitSetLanguage();							//setup language
                 InitSetCalsatec();							//setup Calsatec or Miredex
+                if (!MiredexDEF.MIREDEX_DIALER_ONLY)
+                {
+                    StartBLOCKERThread();
+                }
                 InitForms();								//setup forms
                 InitTimeStampThreads();						//setup timestamp threads
 
