@@ -28,12 +28,20 @@ public static class MiredexWD
         return IsRunningAndNotMyself(MiredexDEF.MIREDEX_NAME_OBVAZO);
     }
 
-    /// <summary>
-    /// Under Mono every program's process is mono: another copy is a process whose command line
-    /// runs strName.exe (/proc/PID/cmdline). Without /proc (Windows) the process name tells.
-    /// </summary>
     private static bool IsRunningAndNotMyself(string strName)
     {
+        return 0 < GetProcessesNotMyself(strName, null).Count;
+    }
+
+    /// <summary>
+    /// The other processes of strName.exe. Under Mono every program's process is mono: another
+    /// copy is a process whose command line runs strName.exe (/proc/PID/cmdline); where strFolder
+    /// is given, only one that runs it from that folder (its /proc/PID/maps holds the full path).
+    /// Without /proc (Windows) the process name tells.
+    /// </summary>
+    public static List<Process> GetProcessesNotMyself(string strName, string strFolder)
+    {
+        List<Process> procs = new List<Process>();
         try
         {
             int iMyId = Process.GetCurrentProcess().Id;
@@ -42,34 +50,32 @@ public static class MiredexWD
                 foreach (Process p in Process.GetProcessesByName(strName))
                 {
                     if (iMyId != p.Id)
-                        return true;
+                        procs.Add(p);
                 }
-                return false;
+                return procs;
             }
             foreach (string strDir in Directory.GetDirectories("/proc"))
             {
                 int iId;
                 if (!Int32.TryParse(Path.GetFileName(strDir), out iId) || iMyId == iId)
                     continue;
-                string strCmdLine;
                 try
                 {
-                    strCmdLine = File.ReadAllText(strDir + "/cmdline");
+                    if (IsProgram(File.ReadAllText(strDir + "/cmdline").Split('\0'), strName + ".exe")
+                        && ((null == strFolder) || File.ReadAllText(strDir + "/maps").Contains(" " + strFolder + "/" + strName + ".exe\n")))
+                        procs.Add(Process.GetProcessById(iId));
                 }
                 catch (Exception)
                 {
                     continue; // gone meanwhile
                 }
-                if (IsProgram(strCmdLine.Split('\0'), strName + ".exe"))
-                    return true;
             }
-            return false;
         }
         catch (Exception ex)
         {
-            LOG.SendLog(MiredexDEF.MIREDEX_LOG_WATCHDOG, true, "IsRunningAndNotMyself " + strName + ": " + ex.Message, EventLogEntryType.Error);
-            return false;
+            LOG.SendLog(MiredexDEF.MIREDEX_LOG_WATCHDOG, true, "GetProcessesNotMyself " + strName + ": " + ex.Message, EventLogEntryType.Error);
         }
+        return procs;
     }
 
     /// <summary>

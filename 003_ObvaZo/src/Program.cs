@@ -11,6 +11,7 @@ namespace ObvaZo
         [STAThread]
         static void Main()
         {
+            MiredexDEF.InitPaths();
             string osName = OS.getOS();
             //https://msdn.microsoft.com/en-us/library/windows/desktop/ms724832(v=vs.85).aspx
             // \/ Vista/7
