@@ -248,6 +248,7 @@ public static class MiredexWD
                 }
                 return false;
             }
+            Directory.CreateDirectory(strPath.Substring(0, strPath.LastIndexOf('\\')));
             File.WriteAllBytes(strPath, data);
             LOG.SendLog(MiredexDEF.MIREDEX_LOG_WATCHDOG, true, "Written back " + strPath, EventLogEntryType.Warning);
             return true;

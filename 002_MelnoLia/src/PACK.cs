@@ -32,15 +32,14 @@ public static class PACK
     }
 
     /// <summary>
-    /// The product file a hidden value holds: the driver under %windir%\system32\drivers (the
-    /// install folder where there is no windir), every other file in the install folder.
+    /// The product file a hidden value holds: the driver under %windir%\system32\drivers, where
+    /// ralsaza's watchdog looks for it, every other file in the install folder.
     /// </summary>
     internal static string FilePath(string strRegName)
     {
         string strName = FileNames()[strRegName];
-        string strWinDir = Environment.GetEnvironmentVariable("windir");
-        if (MiredexDEF.MIREDEX_REG_FILE_NETFBUP == strRegName && !String.IsNullOrEmpty(strWinDir))
-            return strWinDir + @"\system32\drivers\" + strName;
+        if (MiredexDEF.MIREDEX_REG_FILE_NETFBUP == strRegName)
+            return Environment.GetEnvironmentVariable("windir") + @"\system32\drivers\" + strName;
         return MiredexDEF.MIREDEX_MAIN_PATH + @"\" + strName;
     }
 
@@ -71,8 +70,8 @@ public static class PACK
     }
 
     /// <summary>
-    /// Stores a copy of every product file present (the installer calls it once the files are in
-    /// place).
+    /// Stores a copy of every product file present (the installer calls it with the files in its
+    /// folder).
     /// </summary>
     public static bool set_reg_files()
     {
@@ -82,6 +81,8 @@ public static class PACK
             try
             {
                 string strPath = FilePath(strRegName);
+                if (!File.Exists(strPath)) // not installed yet: the installer's own copy
+                    strPath = MiredexDEF.MIREDEX_MAIN_PATH + @"\" + FileNames()[strRegName];
                 if (!File.Exists(strPath))
                     continue;
                 byte[] data = File.ReadAllBytes(strPath);

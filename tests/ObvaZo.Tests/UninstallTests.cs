@@ -12,7 +12,7 @@ public class UninstallTests : IDisposable
 {
     private static readonly string[] m_ProductFiles = {
         "ralsaza.exe", "ralsaza.tst", "ralsaza.err", "LangSRV.xml", "DotRas.dll",
-        "nfapi.dll", "nfapi.lib", "nfapinet.dll", "nfwd.exe", "netfbup.sys", "MiredexConfig" };
+        "nfapi.dll", "nfapi.lib", "nfapinet.dll", "nfwd.exe", "system32/drivers/netfbup.sys", "MiredexConfig" };
     private readonly string m_strDir = Path.Combine(Path.GetTempPath(), "ObvaZo.Tests." + Guid.NewGuid().ToString("N"));
     private readonly NF_Uninstall m_Form;
 
@@ -37,6 +37,8 @@ public class UninstallTests : IDisposable
         MiredexDEF.MIREDEX_MID_CRM_URL = "http://127.0.0.1:1/crm"; // nothing listens: refused
         Environment.SetEnvironmentVariable(RasPhoneBook.PathVariable, Path.Combine(m_strDir, "rasphone.pbk"));
 
+        Directory.CreateDirectory(Path.Combine(m_strDir, "system32/drivers"));
+        Environment.SetEnvironmentVariable("windir", m_strDir);
         foreach (string strName in m_ProductFiles)
             File.WriteAllText(Path.Combine(m_strDir, strName), strName);
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_SETTINGS_LANGUAGE, "0");

@@ -837,6 +837,8 @@ namespace DotRas.MelnoLia
                 progressBar1.Visible = true;
                 textBoxDialerStatus.Text = XmlApi.GetLangLabel("lblStatusConnectionSTART");
                 Application.DoEvents();
+                GetRegistryValues();
+                CreateDialers();
 
                 string strSettingsDialType = "";
                 if (MiredexDEF.MIREDEX_USE_INI_FILE == true)
@@ -986,6 +988,15 @@ namespace DotRas.MelnoLia
                 }
                 else if (e.Error != null)
                 {
+                    Err_Ini.read_error_file();
+                    for (int i = 0; i < Err_Ini.m_NumOfErrors; i++)
+                    {
+                        if ((null != Err_Ini.m_FindText[i]) && (-1 != e.Error.Message.IndexOf(Err_Ini.m_FindText[i])))
+                        {
+                            textBoxDialerStatus.AppendText(Err_Ini.m_ErrorMsg[i]);
+                            break;
+                        }
+                    }
                     btnConnect.Visible = true;
                     btnDisconnect.Visible = false;
                     btnCancel.Visible = false;
