@@ -68,12 +68,12 @@ namespace ralsaza
             {
                 if ("" == tbNF_Setting_username.Text)
                 {
-                    XmlApi.GetLangLabel("MissingUsername");
+                    MessageBox.Show(XmlApi.GetLangLabel("MissingUsername"));
                     return false;
                 }
                 if ("" == tbNF_Setting_password.Text)
                 {
-                    XmlApi.GetLangLabel("MissingPassword");
+                    MessageBox.Show(XmlApi.GetLangLabel("MissingPassword"));
                     return false;
                 }
 
@@ -246,6 +246,7 @@ namespace ralsaza
 
                 // set the selected language id
                 XmlApi.SetLangID(cbNF_Setting_language.SelectedIndex);
+                GLOBAL.LangID = cbNF_Setting_language.SelectedIndex;
 
                 bool RTLchange = false;
                 if (RightToLeft.Yes == XmlApi.GetRightToLeft())
