@@ -879,27 +879,20 @@ namespace ralsaza
 	    }
 
 	    /// <summary>
-	    /// Intialize forms, show and hide
+	    /// Intialize forms, show and hide the dialer (a dialog shown and hidden before its ShowDialog
+	    /// stays disabled under Mono)
 	    /// </summary>
 	    private void InitForms()
 	    {
             try
             {
                 m_NF_Testing = new NF_Testing();
-                m_NF_Testing.Show();
-                m_NF_Testing.Hide();
                 m_NF_Dialer = new NF_Dialer();
                 m_NF_Dialer.Show();
                 m_NF_Dialer.Hide();
                 m_NF_Setting = new NF_Setting();
-                m_NF_Setting.Show();
-                m_NF_Setting.Hide();
                 m_NF_Validate = new NF_Validate();
-                m_NF_Validate.Show();
-                m_NF_Validate.Hide();
                 m_NF_Update = new NF_Update();
-                m_NF_Update.Show();
-                m_NF_Update.Hide();
             }
             catch (Exception ex)
             {
