@@ -21,11 +21,6 @@ public class MenuTests
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_SETTINGS_DialType, MiredexDEF.MIREDEX_REG_SETTINGS_DialType_VPN);
     }
 
-    private static T Field<T>(object obj, string strName)
-    {
-        return (T)obj.GetType().GetField(strName, PRIVATE).GetValue(obj);
-    }
-
     private static NF_Dialer Dial()
     {
         NF_Dialer dialer = new NF_Dialer();
@@ -57,8 +52,8 @@ public class MenuTests
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_PPASSWORD, "pass1");
         NF_Dialer dialer = Dial();
         Assert.False(dialer.m_blConnectionSuccess);
-        Assert.Contains("Check the user name", Field<TextBox>(dialer, "textBoxDialerStatus").Text);
-        Assert.DoesNotContain("No such connection", Field<TextBox>(dialer, "textBoxDialerStatus").Text);
+        Assert.Contains("Check the user name", TestServer.Field<TextBox>(dialer, "textBoxDialerStatus").Text);
+        Assert.DoesNotContain("No such connection", TestServer.Field<TextBox>(dialer, "textBoxDialerStatus").Text);
         dialer.Close();
     }
 
@@ -67,10 +62,10 @@ public class MenuTests
     {
         NF_Setting setting = new NF_Setting();
         setting.Show();
-        Field<TextBox>(setting, "tbNF_Setting_username").Text = "user7@isp";
-        Field<TextBox>(setting, "tbNF_Setting_password").Text = "pass7";
-        Field<RadioButton>(setting, "rbNF_Setting_vpn").Checked = true;
-        Field<ComboBox>(setting, "cbNF_Setting_language").SelectedIndex = 0;
+        TestServer.Field<TextBox>(setting, "tbNF_Setting_username").Text = "user7@isp";
+        TestServer.Field<TextBox>(setting, "tbNF_Setting_password").Text = "pass7";
+        TestServer.Field<RadioButton>(setting, "rbNF_Setting_vpn").Checked = true;
+        TestServer.Field<ComboBox>(setting, "cbNF_Setting_language").SelectedIndex = 0;
         setting.SetRegistryValues();
         setting.Close();
         NF_Dialer dialer = new NF_Dialer();
@@ -94,7 +89,7 @@ public class MenuTests
             NF_Update update = new NF_Update();
             update.Show();
             typeof(NF_Update).GetMethod("backgroundWorker1_DoWork", PRIVATE).Invoke(update, new object[] { null, new DoWorkEventArgs(null) });
-            Assert.Equal(server.File, File.ReadAllBytes(Field<string>(update, "m_sFilePathToWriteFileTo")));
+            Assert.Equal(server.File, File.ReadAllBytes(TestServer.Field<string>(update, "m_sFilePathToWriteFileTo")));
             update.Close();
         }
     }

@@ -81,6 +81,14 @@ public sealed class TestServer : IDisposable
     }
 
     /// <summary>
+    /// A private field of a form, as the program's own code sees it.
+    /// </summary>
+    public static T Field<T>(object obj, string strName)
+    {
+        return (T)obj.GetType().GetField(strName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(obj);
+    }
+
+    /// <summary>
     /// Pumps the message loop until the condition holds or the time is up.
     /// </summary>
     public static bool WaitFor(Func<bool> condition, int iSeconds)

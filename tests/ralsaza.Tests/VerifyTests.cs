@@ -21,11 +21,6 @@ public class VerifyTests
         XmlApi.LoadXmlFile(MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV);
     }
 
-    private static T Field<T>(object obj, string strName)
-    {
-        return (T)obj.GetType().GetField(strName, PRIVATE).GetValue(obj);
-    }
-
     [Fact]
     public void ValidateAgainstRefusingCrmEndsAtStage4()
     {
@@ -38,11 +33,11 @@ public class VerifyTests
             long lLogStart = File.Exists(MiredexDEF.MIREDEX_LOG_LOCATION) ? new FileInfo(MiredexDEF.MIREDEX_LOG_LOCATION).Length : 0;
             NF_Validate frm = new NF_Validate();
             frm.Show();
-            Button btnValidate = Field<Button>(frm, "btnValidate");
+            Button btnValidate = TestServer.Field<Button>(frm, "btnValidate");
             btnValidate.PerformClick();
             Assert.True(TestServer.WaitFor(() => btnValidate.Enabled, 60));
-            Assert.Equal("(Configuration File 1)", Field<Label>(frm, "labelMiredexConfigNum").Text);
-            Assert.Equal("(127.0.0.1)", Field<Label>(frm, "labelExtIP").Text);
+            Assert.Equal("(Configuration File 1)", TestServer.Field<Label>(frm, "labelMiredexConfigNum").Text);
+            Assert.Equal("(127.0.0.1)", TestServer.Field<Label>(frm, "labelExtIP").Text);
             string strLog = File.ReadAllText(MiredexDEF.MIREDEX_LOG_LOCATION).Substring((int)lLogStart);
             Assert.Contains("(Blocked2) CheckCRM: API_1_GetProfileUserIDByIP", strLog);
             Assert.DoesNotContain("(Blocked3)", strLog);
@@ -75,16 +70,16 @@ public class VerifyTests
     {
         NF_Validate frm = new NF_Validate();
         typeof(NF_Validate).GetMethod("InitializeCRM", PRIVATE).Invoke(frm, null);
-        CRMApi crm = Field<CRMApi>(frm, "m_CRM_Api");
+        CRMApi crm = TestServer.Field<CRMApi>(frm, "m_CRM_Api");
 
         Complete(frm, "bgGetProfileUserIDByIP_RunWorkerCompleted", Reply("RETVAL", "IR_RET", NF_DEF.CRM_IR_OK, "USER", "77"));
-        Assert.Equal("77", Field<string>(frm, "m_ProfileUserID"));
+        Assert.Equal("77", TestServer.Field<string>(frm, "m_ProfileUserID"));
         Assert.True(crm.m_CRM_CB_OK);
         foreach (DataSet ds in new DataSet[] { Reply("RETVAL", "IR_RET", NF_DEF.CRM_IR_FAIL), Reply("RETVAL", "IR_RET", NF_DEF.CRM_IR_NOT_EXISTS), new DataSet() })
         {
             crm.m_CRM_CB_OK = true;
             Complete(frm, "bgGetProfileUserIDByIP_RunWorkerCompleted", ds);
-            Assert.Equal("-99", Field<string>(frm, "m_ProfileUserID"));
+            Assert.Equal("-99", TestServer.Field<string>(frm, "m_ProfileUserID"));
             Assert.False(crm.m_CRM_CB_OK);
         }
 
@@ -99,7 +94,7 @@ public class VerifyTests
             typeof(NF_Validate).GetField("m_blSWIDexists", PRIVATE).SetValue(frm, false);
             Complete(frm, "bgGetSWIDByCustomerUserID_RunWorkerCompleted", licences);
             Assert.True(crm.m_CRM_CB_OK);
-            Assert.Equal("SW-MINE" == strLicence, Field<bool>(frm, "m_blSWIDexists"));
+            Assert.Equal("SW-MINE" == strLicence, TestServer.Field<bool>(frm, "m_blSWIDexists"));
         }
         Complete(frm, "bgGetSWIDByCustomerUserID_RunWorkerCompleted", Reply("RETVAL", "IR_RET", NF_DEF.CRM_IR_NOT_EXISTS));
         Assert.False(crm.m_CRM_CB_OK);

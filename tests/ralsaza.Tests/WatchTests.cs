@@ -89,10 +89,9 @@ public class WatchTests
         XmlApi.LoadXmlFile(MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV);
         NF_Testing frm = new NF_Testing();
         frm.Show();
-        BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-        Assert.Equal("Echo", ((ListBox)typeof(NF_Testing).GetField("lbNF_Testing_tests", flags).GetValue(frm)).Items[0]);
-        ((Button)typeof(NF_Testing).GetField("btnNF_Testing_run", flags).GetValue(frm)).PerformClick();
-        TextBox tbOutput = (TextBox)typeof(NF_Testing).GetField("tbNF_Testing_output", flags).GetValue(frm);
+        Assert.Equal("Echo", TestServer.Field<ListBox>(frm, "lbNF_Testing_tests").Items[0]);
+        TestServer.Field<Button>(frm, "btnNF_Testing_run").PerformClick();
+        TextBox tbOutput = TestServer.Field<TextBox>(frm, "tbNF_Testing_output");
         Assert.True(TestServer.WaitFor(() => tbOutput.Text.Contains("miredex-test-output"), 20));
         frm.Close();
     }
