@@ -5,9 +5,9 @@
 //   mono MiredexStubServer.exe [PORT]                 serve on http://127.0.0.1:PORT/ (default 18080)
 //   mono MiredexStubServer.exe --make-config [PORT]   rewrite stubs/www/MiredexConfig for PORT
 //
-// Files are looked up by the last segment of the requested path, first in stubs/www/, then in the
-// product's install folder bin/ at the repository root (found by walking up from this program's
-// folder to the first folder that holds stubs/www/).
+// Files are looked up by the last segment of the requested path, first in stubs/www/, then among
+// the product's data files in 001_ralsaza/src/, then in its install folder bin/ at the repository
+// root (found by walking up from this program's folder to the first folder that holds stubs/www/).
 using System;
 using System.IO;
 using System.Net;
@@ -38,6 +38,7 @@ namespace MiredexStubServer
 
         static string s_wwwDir;
         static string s_binDir;
+        static string s_dataDir;
 
         public static int Main(string[] args)
         {
@@ -49,6 +50,7 @@ namespace MiredexStubServer
             }
             s_wwwDir = Path.Combine(root, "stubs", "www");
             s_binDir = Path.Combine(root, "bin");
+            s_dataDir = Path.Combine(root, "001_ralsaza", "src");
 
             if (args.Length > 0 && args[0] == "--make-config")
             {
@@ -156,7 +158,9 @@ namespace MiredexStubServer
             if (name.Equals("R_UPDATE_SVC.exe", StringComparison.OrdinalIgnoreCase)
                 || name.Equals("R_UPDATE_DRV.exe", StringComparison.OrdinalIgnoreCase))
                 name = "RInstall.exe";
-            foreach (string dir in new[] { s_wwwDir, s_binDir })
+            // The data files come from the product's sources, not from bin/, which the version
+            // check overwrites with what it downloads from here.
+            foreach (string dir in new[] { s_wwwDir, s_dataDir, s_binDir })
             {
                 string path = Path.Combine(dir, name);
                 if (File.Exists(path))
