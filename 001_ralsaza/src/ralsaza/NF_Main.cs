@@ -704,6 +704,7 @@ namespace ralsaza
                 m_WhatIsMyIP = new WhatIsMyIP();			//setup ip
 
                 MiredexDEF.InitPaths();
+                m_Config.GetConfigFile(false, true);		//the kept copy of the config file, until the web one arrives
 
                 CONTROL.InitCONTROL(this);
                 InitSetLanguage();							//setup language
