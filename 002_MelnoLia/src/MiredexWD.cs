@@ -180,7 +180,7 @@ public static class MiredexWD
 
     #region autostart
 
-    private static string RalsaZaPath()
+    public static string RalsaZaPath()
     {
         return MiredexDEF.MIREDEX_MAIN_PATH + @"\" + MiredexDEF.MIREDEX_NAME_RALSAZA_EXE;
     }

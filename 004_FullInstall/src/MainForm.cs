@@ -118,7 +118,7 @@ namespace FullInstall
                 MarkStage(pbNF_Config, blConfig);
                 // the CRM's address comes from the config file
                 MarkStage(pbNF_Register, blConfig && InstallRegistration());
-                MarkStage(pbNF_AutoStart, MiredexReg.WriteValue(MiredexReg.MIREDEX_REG_KEY_RUN, MiredexDEF.MIREDEX_REG_RUN_RALSAZA, "\"" + RalsaZaPath() + "\""));
+                MarkStage(pbNF_AutoStart, MiredexReg.WriteValue(MiredexReg.MIREDEX_REG_KEY_RUN, MiredexDEF.MIREDEX_REG_RUN_RALSAZA, "\"" + MiredexWD.RalsaZaPath() + "\""));
                 if (!MiredexDEF.SKIP_RUNNFSERV_EXE)
                 {
                     MarkStage(pbNF_Start, StartRalsaZa());
@@ -136,11 +136,6 @@ namespace FullInstall
             pbStage.Tag = blOK; // the outcome; null while the stage has not run
             LOG.SendLog(MiredexDEF.MIREDEX_LOG_FULLINSTALL, true, pbStage.Name + ": " + blOK, blOK ? EventLogEntryType.Information : EventLogEntryType.Error);
             Application.DoEvents();
-        }
-
-        private static string RalsaZaPath()
-        {
-            return MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_RALSAZA_EXE;
         }
 
         /// <summary>
