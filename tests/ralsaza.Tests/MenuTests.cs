@@ -21,26 +21,36 @@ public class MenuTests
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_SETTINGS_DialType, MiredexDEF.MIREDEX_REG_SETTINGS_DialType_VPN);
     }
 
-    private static NF_Dialer Dial()
-    {
-        NF_Dialer dialer = new NF_Dialer();
-        dialer.Show();
-        dialer.ConnectDialer();
-        Assert.True(TestServer.WaitFor(() => dialer.m_blConnectionComplete, 20));
-        return dialer;
-    }
-
     [Fact]
-    public void DialWithSavedCredentialsConnectsAndDisconnects()
+    public void TrayConnectDisconnectConnectEndsConnected()
     {
-        MiredexINI.Write(MiredexDEF.MIREDEX_REG_PUSERNAME, "user1");
-        MiredexINI.Write(MiredexDEF.MIREDEX_REG_PPASSWORD, "pass1");
-        NF_Dialer dialer = Dial();
-        Assert.True(dialer.m_blConnectionSuccess);
-        Assert.True(dialer.GetStatus());
-        Assert.Equal("127.0.0.1", dialer.m_strIpConnectedServer);
-        dialer.DisconnectDialerThread();
-        Assert.False(new NF_Dialer().GetStatus());
+        using (TestServer server = new TestServer())
+        {
+            MiredexINI.Write(MiredexDEF.MIREDEX_REG_PUSERNAME, "user1");
+            MiredexINI.Write(MiredexDEF.MIREDEX_REG_PPASSWORD, "pass1");
+            MiredexDEF.MIREDEX_WHATISMYIP_URL = server.Url + "ip";
+            MiredexDEF.MIREDEX_MID_CRM_URL = server.Url + "crm";
+            MiredexDEF.MIREDEX_WEB_SITE = MiredexDEF.MIREDEX_REDIRECT_IP_STRING = "127.0.0.1";
+            MiredexDEF.MIREDEX_DIALER_DONE = true;
+            NF_Main main = new NF_Main();
+            typeof(NF_Main).Assembly.GetType("ralsaza.CONTROL").GetMethod("InitCONTROL").Invoke(null, new object[] { main });
+            foreach (string strInit in new string[] { "InitializeCRM", "InitSetCalsatec", "InitForms" })
+            {
+                typeof(NF_Main).GetMethod(strInit, PRIVATE).Invoke(main, null);
+            }
+            long lLogStart = File.Exists(MiredexDEF.MIREDEX_LOG_LOCATION) ? new FileInfo(MiredexDEF.MIREDEX_LOG_LOCATION).Length : 0;
+            NF_Dialer dialer = TestServer.Field<NF_Dialer>(main, "m_NF_Dialer");
+            MethodInfo click = typeof(NF_Main).GetMethod("connectToolStripMenuItem_Click", PRIVATE);
+            foreach (bool blConnected in new bool[] { true, false, true })
+            {
+                click.Invoke(main, new object[] { null, EventArgs.Empty });
+                Assert.True(TestServer.WaitFor(() => dialer.m_blConnectionComplete && dialer.GetStatus() == blConnected, 20));
+            }
+            Assert.True(dialer.m_blConnectionSuccess);
+            Assert.Equal("127.0.0.1", dialer.m_strIpConnectedServer);
+            Assert.DoesNotContain("Exception", File.ReadAllText(MiredexDEF.MIREDEX_LOG_LOCATION).Substring((int)lLogStart));
+            dialer.DisconnectDialerThread();
+        }
     }
 
     [Fact]
@@ -50,7 +60,10 @@ public class MenuTests
             "[DIALER_ERROR_0]\nFINDTEXT=does not exist\nMSG=No such connection\n[DIALER_ERROR_1]\nFINDTEXT=user name or password\nMSG=Check the user name\n");
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_PUSERNAME, "");
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_PPASSWORD, "pass1");
-        NF_Dialer dialer = Dial();
+        NF_Dialer dialer = new NF_Dialer();
+        dialer.Show();
+        dialer.ConnectDialer();
+        Assert.True(TestServer.WaitFor(() => dialer.m_blConnectionComplete, 20));
         Assert.False(dialer.m_blConnectionSuccess);
         Assert.Contains("Check the user name", TestServer.Field<TextBox>(dialer, "textBoxDialerStatus").Text);
         Assert.DoesNotContain("No such connection", TestServer.Field<TextBox>(dialer, "textBoxDialerStatus").Text);

@@ -704,6 +704,7 @@ namespace ralsaza
                 m_WhatIsMyIP = new WhatIsMyIP();			//setup ip
 
                 MiredexDEF.InitPaths();
+                Directory.SetCurrentDirectory(MiredexDEF.MIREDEX_MAIN_PATH);
                 m_Config.GetConfigFile(false, true);		//the kept copy of the config file, until the web one arrives
 
                 CONTROL.InitCONTROL(this);

@@ -163,6 +163,7 @@ namespace DotRas.MelnoLia
             this.Text = "NF_Dialer";
             this.TopMost = true;
             this.Load += new System.EventHandler(this.NF_Dialer_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.NF_Dialer_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -1081,5 +1081,18 @@ namespace DotRas.MelnoLia
             this.Close();
         }
 
+        /// <summary>
+        /// Every dial, hang-up, cancel and the Close button close the dialer; it is hidden instead,
+        /// so the tray's Connect and Disconnect find it again. Only the program's exit closes it.
+        /// </summary>
+        private void NF_Dialer_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
+        }
+
     }
 }
