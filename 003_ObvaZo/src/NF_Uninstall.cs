@@ -10,8 +10,8 @@ namespace ObvaZo
 {
     /// <summary>
     /// The uninstaller's window: asks to confirm, then does from outside ralsaza what its
-    /// NF_Main.UninstallSWID does: stops ralsaza, removes this installation's SWID from the
-    /// customer in the CRM (asking whether to go on where the CRM refuses), and removes the
+    /// NF_Main.UninstallSWID does: removes this installation's SWID from the customer in the CRM
+    /// (asking whether to go on where the CRM refuses), then stops ralsaza and removes the
     /// product files, the dialer's phone-book entries, the settings and the autostart values.
     /// </summary>
     public partial class NF_Uninstall : Form
@@ -83,19 +83,6 @@ namespace ObvaZo
                 btnNF_Uninstall_no.Enabled = false;
                 MiredexDEF.OBVAZO_PACKAGE = true;
                 MiredexWD.SetUpdateInstall(true);
-                foreach (Process procRalsaZa in MiredexWD.GetProcessesNotMyself(MiredexDEF.MIREDEX_NAME_RALSAZA, MiredexDEF.MIREDEX_MAIN_PATH))
-                {
-                    try
-                    {
-                        procRalsaZa.Kill();
-                        procRalsaZa.WaitForExit(5000);
-                    }
-                    catch (Exception ex)
-                    {
-                        LOG.SendLog(MiredexDEF.MIREDEX_LOG_FULLINSTALL, true, "Stop ralsaza " + procRalsaZa.Id + ": " + ex.Message, EventLogEntryType.Error);
-                    }
-                }
-
                 DialogResult drGoOn = DialogResult.Yes;
                 if (!RemoveSWID())
                 {
@@ -106,6 +93,22 @@ namespace ObvaZo
                     msg.tbNF_Msg.RightToLeft = XmlApi.GetRightToLeft();
                     msg.tbNF_Msg.Text = XmlApi.GetLangLabel("UnableToRemoveSWIDMsg");
                     drGoOn = msg.ShowDialog(this);
+                }
+                // ralsaza is stopped only once the removal goes ahead
+                if (DialogResult.Yes == drGoOn)
+                {
+                    foreach (Process procRalsaZa in MiredexWD.GetProcessesNotMyself(MiredexDEF.MIREDEX_NAME_RALSAZA, MiredexDEF.MIREDEX_MAIN_PATH))
+                    {
+                        try
+                        {
+                            procRalsaZa.Kill();
+                            procRalsaZa.WaitForExit(5000);
+                        }
+                        catch (Exception ex)
+                        {
+                            LOG.SendLog(MiredexDEF.MIREDEX_LOG_FULLINSTALL, true, "Stop ralsaza " + procRalsaZa.Id + ": " + ex.Message, EventLogEntryType.Error);
+                        }
+                    }
                 }
                 RemoveProduct(drGoOn);
             }
@@ -121,6 +124,8 @@ namespace ObvaZo
         /// </summary>
         public bool RemoveSWID()
         {
+            // the CRM and its user as the kept config file names them; the built-in ones where there is none
+            new NF_MiredexConfig().ReadLocalConfigFile();
             m_SWID = MiredexReg.Read(MiredexDEF.MIREDEX_REG_SWID, true);
             if ((null == m_SWID) || ("" == m_SWID))
             {

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DotRas;
 using ObvaZo;
@@ -15,6 +17,7 @@ public class UninstallTests : IDisposable
         "nfapi.dll", "nfapi.lib", "nfapinet.dll", "nfwd.exe", "system32/drivers/netfbup.sys", "MiredexConfig" };
     private readonly string m_strDir = Path.Combine(Path.GetTempPath(), "ObvaZo.Tests." + Guid.NewGuid().ToString("N"));
     private readonly NF_Uninstall m_Form;
+    private readonly TestServer m_Server = new TestServer();
 
     static UninstallTests()
     {
@@ -34,13 +37,14 @@ public class UninstallTests : IDisposable
         MiredexDEF.MIREDEX_INI_FILE_LOCATION = m_strDir + @"\RalsaZa.ini";
         MiredexDEF.MIREDEX_LOG_LOCATION = m_strDir + @"\MiredexLog.evtx";
         MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION = m_strDir + @"\MiredexConfig";
-        MiredexDEF.MIREDEX_MID_CRM_URL = "http://127.0.0.1:1/crm"; // nothing listens: refused
         Environment.SetEnvironmentVariable(RasPhoneBook.PathVariable, Path.Combine(m_strDir, "rasphone.pbk"));
 
         Directory.CreateDirectory(Path.Combine(m_strDir, "system32/drivers"));
         Environment.SetEnvironmentVariable("windir", m_strDir);
         foreach (string strName in m_ProductFiles)
             File.WriteAllText(Path.Combine(m_strDir, strName), strName);
+        // the config file the installer kept: its CRM is the test server, which refuses
+        File.WriteAllText(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, m_Server.EncodedConfig("100"));
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_SETTINGS_LANGUAGE, "0");
         MiredexReg.Write(MiredexDEF.MIREDEX_REG_CUSTOMER_ID, "42", false);
         MiredexReg.Write(MiredexDEF.MIREDEX_REG_SWID, XOR.Encode("1234", MiredexDEF.MIREDEX_ENCRYPTION_KEY), true);
@@ -56,6 +60,7 @@ public class UninstallTests : IDisposable
     public void Dispose()
     {
         m_Form.Dispose();
+        m_Server.Dispose();
         Directory.Delete(m_strDir, true);
     }
 
@@ -66,10 +71,34 @@ public class UninstallTests : IDisposable
         return book.Entries.Count;
     }
 
-    [Fact]
-    public void RemovalDeletesProductFilesEntriesAndSettings()
+    /// <summary>
+    /// Uninstall, as its button does, while a ralsaza of the folder runs (a program named
+    /// ralsaza.exe there); the refusal's question is answered with blAnswer. The ralsaza is returned.
+    /// </summary>
+    private Process Uninstall(bool blAnswer)
     {
-        Assert.True(m_Form.RemoveProduct(DialogResult.Yes));
+        File.Copy("/bin/sleep", Path.Combine(m_strDir, "ralsaza.exe"), true);
+        Process procRalsaZa = Process.Start(new ProcessStartInfo(Path.Combine(m_strDir, "ralsaza.exe"), "60") { UseShellExecute = false });
+        Timer timerAnswer = new Timer { Interval = 100 };
+        timerAnswer.Tick += delegate
+        {
+            NF_Msg msg = Application.OpenForms.OfType<NF_Msg>().FirstOrDefault();
+            if (null != msg)
+                (blAnswer ? msg.btnNF_Msg_yes : msg.btnNF_Msg_no).PerformClick();
+        };
+        timerAnswer.Start();
+        IntPtr hWnd = m_Form.Handle; // the CRM's answer comes back through Invoke
+        m_Form.UninstallSWID();
+        timerAnswer.Stop();
+        Assert.DoesNotContain("Exception", File.ReadAllText(MiredexDEF.MIREDEX_LOG_LOCATION));
+        Assert.Contains("RemoveSWID refused: CustomerUserID = 42 SWID = 1234", File.ReadAllText(MiredexDEF.MIREDEX_LOG_LOCATION));
+        return procRalsaZa;
+    }
+
+    [Fact]
+    public void YesToTheRefusalStopsRalsazaAndRemovesFilesEntriesAndSettings()
+    {
+        Assert.True(Uninstall(true).WaitForExit(5000));
 
         foreach (string strName in m_ProductFiles)
             Assert.False(File.Exists(Path.Combine(m_strDir, strName)), strName);
@@ -81,11 +110,11 @@ public class UninstallTests : IDisposable
     }
 
     [Fact]
-    public void NoToTheRefusalLeavesEverything()
+    public void NoToTheRefusalLeavesEverythingAndRalsazaRunning()
     {
-        IntPtr hWnd = m_Form.Handle; // the CRM's answer comes back through Invoke
-        Assert.False(m_Form.RemoveSWID());
-        Assert.False(m_Form.RemoveProduct(DialogResult.No));
+        Process procRalsaZa = Uninstall(false);
+        Assert.False(procRalsaZa.HasExited);
+        procRalsaZa.Kill();
 
         foreach (string strName in m_ProductFiles)
             Assert.True(File.Exists(Path.Combine(m_strDir, strName)), strName);
