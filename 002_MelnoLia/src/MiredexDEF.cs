@@ -247,6 +247,7 @@ public static class MiredexDEF
         public static bool MIREDEX_REG_SETTINGS_Migdar_MIREDEX_BOOL = true;   
         public static String MIREDEX_REG_SETTINGS_Migdar_SELMEVEL = "SELMEVEL";   
         public static bool MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = false;   
+        public static String MIREDEX_REG_SETTINGS_DialerOnly = "DialerOnly"; // MIREDEX_DIALER_ONLY, as the installer was told
         public static String MIREDEX_REG_CERTIFICATE = "";        
     
     //not in the registery - in the memory only!:        

@@ -105,8 +105,9 @@ namespace FullInstall
                 if (!MiredexDEF.MIREDEX_DRIVERONLY)
                 {
                     MarkStage(pbNF_Settings, InstallSettings());
-                    MarkStage(pbNF_Files, PACK.set_reg_files());
                 }
+                // under -driver too: the driver stage writes the driver from its stored copy
+                MarkStage(pbNF_Files, PACK.set_reg_files());
                 if (!MiredexDEF.MIREDEX_FULL_INSTALL_NODRIVER && !MiredexDEF.MIREDEX_DIALER_ONLY)
                 {
                     MarkStage(pbNF_Driver, MiredexWD.InstallNETFBUP());
@@ -162,11 +163,13 @@ namespace FullInstall
         }
 
         /// <summary>
-        /// Writes a setting as NF_Setting's save does; under -update a stored one is kept.
+        /// Writes a setting as NF_Setting's save does; under -update a stored one is kept, but for
+        /// the credentials, which the fields show prefilled.
         /// </summary>
         private static bool WriteSetting(string strKey, string strValue)
         {
-            if (MiredexDEF.MIREDEX_FULL_INSTALL_UPDATE && "" != ReadSetting(strKey))
+            if (MiredexDEF.MIREDEX_FULL_INSTALL_UPDATE && "" != ReadSetting(strKey)
+                && MiredexDEF.MIREDEX_REG_PUSERNAME != strKey && MiredexDEF.MIREDEX_REG_PPASSWORD != strKey)
                 return true;
             if (MiredexDEF.MIREDEX_USE_INI_FILE)
                 return MiredexINI.Write(strKey, strValue);
@@ -196,11 +199,12 @@ namespace FullInstall
                 blOK &= WriteSetting(MiredexDEF.MIREDEX_REG_SETTINGS_AutoDial, MiredexDEF.MIREDEX_REG_SETTINGS_AutoDial_ON);
                 blOK &= WriteSetting(MiredexDEF.MIREDEX_REG_SETTINGS_LANGUAGE, MiredexDEF.MIREDEX_FULL_INSTALL_DEFAULT_LANGUAGE.ToString());
 
-                // ralsaza's Program reads the brand from the registry
+                // ralsaza's Program reads the brand and the dialer-only mode from the registry
                 if (!MiredexDEF.MIREDEX_FULL_INSTALL_UPDATE || null == MiredexReg.Read(MiredexDEF.MIREDEX_REG_SETTINGS_Migdar, false))
                 {
                     blOK &= MiredexReg.Write(MiredexDEF.MIREDEX_REG_SETTINGS_Migdar, MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL ?
                         MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL : MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_MIREDEX, false);
+                    blOK &= MiredexReg.Write(MiredexDEF.MIREDEX_REG_SETTINGS_DialerOnly, MiredexDEF.MIREDEX_DIALER_ONLY.ToString(), false);
                 }
 
                 string strSWID = MiredexReg.Read(MiredexDEF.MIREDEX_REG_SWID, true);

@@ -54,6 +54,8 @@ namespace ralsaza
                 MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_MIREDEX_BOOL = true;
                 MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = false;
             }
+            // the installer's -dialeronly: no blocker, no watchdog, the lite verification
+            MiredexDEF.MIREDEX_DIALER_ONLY = (Boolean.TrueString == MiredexReg.Read(MiredexDEF.MIREDEX_REG_SETTINGS_DialerOnly, false));
 
 
             // Runs after the duplicate check, so only the surviving instance starts the watchdog
