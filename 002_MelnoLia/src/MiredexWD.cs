@@ -281,7 +281,8 @@ public static class MiredexWD
     }
 
     /// <summary>
-    /// The driver and the libraries that talk to it (the stand-in registers nothing).
+    /// The driver and the libraries that talk to it, each written back where missing: the driver
+    /// is only copied, not registered as a service.
     /// </summary>
     public static bool InstallNETFBUP()
     {
@@ -297,7 +298,7 @@ public static class MiredexWD
     public static bool InstallRALSAZA_ERR() { return InstallFile(MiredexDEF.MIREDEX_REG_FILE_RALSAZA_ERR); }
 
     /// <summary>
-    /// nfwd.exe: this repository does not hold it, so without a stored copy this fails and logs.
+    /// nfwd.exe: the product does not ship it, so without a stored copy this fails and logs.
     /// </summary>
     public static bool InstallSVCHOST() { return InstallFile(MiredexDEF.MIREDEX_REG_FILE_SVCHOST); }
 

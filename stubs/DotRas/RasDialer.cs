@@ -13,45 +13,28 @@ using System.Threading;
 
 namespace DotRas
 {
-    /// <summary>Steps of a dial, as reported by <see cref="RasDialer.StateChanged"/>.</summary>
-    public enum RasConnectionState
-    {
-        OpenPort,
-        ConnectDevice,
-        Authenticate,
-        Authenticated,
-        Connected,
-        Disconnected,
-    }
-
     /// <summary>Kinds of projection (negotiated protocol information) of a connection.</summary>
     public enum RasProjectionType
     {
         IP,
     }
 
-    /// <summary>A failed dial. <see cref="ErrorCode"/> is the remote access error number.</summary>
+    /// <summary>A failed dial.</summary>
     public class RasException : Exception
     {
-        public RasException(int errorCode, string message)
+        internal RasException(string message)
             : base(message)
         {
-            ErrorCode = errorCode;
         }
-
-        public int ErrorCode { get; private set; }
     }
 
     public class StateChangedEventArgs : EventArgs
     {
-        public StateChangedEventArgs(RasConnectionState state, int errorCode, string errorMessage)
+        internal StateChangedEventArgs(int errorCode, string errorMessage)
         {
-            State = state;
             ErrorCode = errorCode;
             ErrorMessage = errorMessage;
         }
-
-        public RasConnectionState State { get; private set; }
 
         /// <summary>0, or the error number when this step failed.</summary>
         public int ErrorCode { get; private set; }
@@ -62,7 +45,7 @@ namespace DotRas
 
     public class DialCompletedEventArgs : AsyncCompletedEventArgs
     {
-        public DialCompletedEventArgs(Exception error, bool cancelled, bool timedOut, bool connected, object userState)
+        internal DialCompletedEventArgs(Exception error, bool cancelled, bool timedOut, bool connected, object userState)
             : base(error, cancelled, userState)
         {
             TimedOut = timedOut;
@@ -94,23 +77,19 @@ namespace DotRas
         private static readonly object s_lock = new object();
         private static readonly List<RasConnection> s_active = new List<RasConnection>();
 
+        private readonly string m_phoneBookPath;
         private readonly System.Net.IPAddress m_clientAddress;
         private readonly System.Net.IPAddress m_serverAddress;
 
         internal RasConnection(RasEntry entry, string phoneBookPath, System.Net.IPAddress clientAddress, System.Net.IPAddress serverAddress)
         {
             EntryId = entry.Id;
-            EntryName = entry.Name;
-            PhoneBookPath = phoneBookPath;
+            m_phoneBookPath = phoneBookPath;
             m_clientAddress = clientAddress;
             m_serverAddress = serverAddress;
         }
 
         public Guid EntryId { get; private set; }
-
-        public string EntryName { get; private set; }
-
-        public string PhoneBookPath { get; private set; }
 
         /// <summary>A snapshot of the active connections of this process.</summary>
         public static ReadOnlyCollection<RasConnection> GetActiveConnections()
@@ -128,7 +107,7 @@ namespace DotRas
                 foreach (RasConnection connection in s_active)
                 {
                     if (connection.EntryId == entryId
-                        && string.Equals(connection.PhoneBookPath, phoneBookPath, StringComparison.Ordinal))
+                        && string.Equals(connection.m_phoneBookPath, phoneBookPath, StringComparison.Ordinal))
                     {
                         return connection;
                     }
@@ -173,7 +152,7 @@ namespace DotRas
         {
             if (!IsActive)
             {
-                throw new InvalidOperationException("The connection '" + EntryName + "' is not active.");
+                throw new InvalidOperationException("The connection of entry " + EntryId + " is not active.");
             }
             switch (projectionType)
             {
@@ -182,11 +161,6 @@ namespace DotRas
                 default:
                     return null;
             }
-        }
-
-        public override string ToString()
-        {
-            return EntryName;
         }
     }
 
@@ -205,12 +179,7 @@ namespace DotRas
         private CancellationTokenSource m_cancel;
         private bool m_finished;
 
-        public RasDialer()
-        {
-        }
-
         public RasDialer(IContainer container)
-            : this()
         {
             if (container != null)
             {
@@ -230,18 +199,6 @@ namespace DotRas
         public event EventHandler<StateChangedEventArgs> StateChanged;
 
         public event EventHandler<DialCompletedEventArgs> DialCompleted;
-
-        /// <summary>True while a dial started by DialAsync has not finished.</summary>
-        public bool IsBusy
-        {
-            get
-            {
-                lock (m_lock)
-                {
-                    return m_cancel != null;
-                }
-            }
-        }
 
         /// <summary>The active connections of this process.</summary>
         public RasConnection[] GetActiveConnections()
@@ -305,7 +262,7 @@ namespace DotRas
             try
             {
                 // 1. Find the entry.
-                RaiseState(context, RasConnectionState.OpenPort, 0, "");
+                RaiseState(context, 0, "");
                 RasEntry entry = null;
                 try
                 {
@@ -320,13 +277,13 @@ namespace DotRas
                 }
                 catch (Exception ex)
                 {
-                    Fail(context, cancel, RasConnectionState.OpenPort, ErrorEntryNotFound,
+                    Fail(context, cancel, ErrorEntryNotFound,
                         "The phone book '" + phoneBookPath + "' cannot be read: " + ex.Message);
                     return;
                 }
                 if (entry == null)
                 {
-                    Fail(context, cancel, RasConnectionState.OpenPort, ErrorEntryNotFound,
+                    Fail(context, cancel, ErrorEntryNotFound,
                         "The remote access connection entry '" + entryName + "' does not exist in the phone book '" + phoneBookPath + "'.");
                     return;
                 }
@@ -336,11 +293,11 @@ namespace DotRas
                 }
 
                 // 2. Reach the server: the entry's phone number is its host name or address.
-                RaiseState(context, RasConnectionState.ConnectDevice, 0, "");
+                RaiseState(context, 0, "");
                 System.Net.IPAddress server = Resolve(entry.PhoneNumber);
                 if (server == null)
                 {
-                    Fail(context, cancel, RasConnectionState.ConnectDevice, ErrorServerNotResolved,
+                    Fail(context, cancel, ErrorServerNotResolved,
                         "The remote access server name '" + entry.PhoneNumber + "' of entry '" + entry.Name + "' did not resolve.");
                     return;
                 }
@@ -350,10 +307,10 @@ namespace DotRas
                 }
 
                 // 3. Authenticate.
-                RaiseState(context, RasConnectionState.Authenticate, 0, "");
+                RaiseState(context, 0, "");
                 if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password))
                 {
-                    Fail(context, cancel, RasConnectionState.Authenticate, ErrorAuthentication,
+                    Fail(context, cancel, ErrorAuthentication,
                         "The user name or password is empty.");
                     return;
                 }
@@ -361,7 +318,7 @@ namespace DotRas
                 {
                     return;
                 }
-                RaiseState(context, RasConnectionState.Authenticated, 0, "");
+                RaiseState(context, 0, "");
 
                 // 4. Connected, unless cancelled meanwhile. After this point a cancel does nothing.
                 bool cancelled;
@@ -383,7 +340,7 @@ namespace DotRas
                     Cancelled(context);
                     return;
                 }
-                RaiseState(context, RasConnectionState.Connected, 0, "");
+                RaiseState(context, 0, "");
                 Complete(context, new DialCompletedEventArgs(null, false, false, true, null));
             }
             catch (Exception ex)
@@ -419,15 +376,15 @@ namespace DotRas
             Complete(context, new DialCompletedEventArgs(null, true, false, false, null));
         }
 
-        private void Fail(SynchronizationContext context, CancellationTokenSource cancel, RasConnectionState state, int errorCode, string message)
+        private void Fail(SynchronizationContext context, CancellationTokenSource cancel, int errorCode, string message)
         {
             if (cancel.IsCancellationRequested)
             {
                 Cancelled(context);
                 return;
             }
-            RaiseState(context, state, errorCode, message);
-            Complete(context, new DialCompletedEventArgs(new RasException(errorCode, message), false, false, false, null));
+            RaiseState(context, errorCode, message);
+            Complete(context, new DialCompletedEventArgs(new RasException(message), false, false, false, null));
         }
 
         private static System.Net.IPAddress Resolve(string phoneNumber)
@@ -463,9 +420,9 @@ namespace DotRas
             }
         }
 
-        private void RaiseState(SynchronizationContext context, RasConnectionState state, int errorCode, string message)
+        private void RaiseState(SynchronizationContext context, int errorCode, string message)
         {
-            StateChangedEventArgs args = new StateChangedEventArgs(state, errorCode, message);
+            StateChangedEventArgs args = new StateChangedEventArgs(errorCode, message);
             Raise(context, () =>
             {
                 EventHandler<StateChangedEventArgs> handler = StateChanged;

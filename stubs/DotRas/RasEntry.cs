@@ -8,7 +8,6 @@ namespace DotRas
     /// <summary>Which phone book file to use.</summary>
     public enum RasPhoneBookType
     {
-        User,
         AllUsers,
     }
 
@@ -28,7 +27,6 @@ namespace DotRas
     /// <summary>Kind of connection an entry describes.</summary>
     public enum RasEntryType
     {
-        None,
         Vpn,
         Broadband,
     }
@@ -37,7 +35,6 @@ namespace DotRas
     [Flags]
     public enum RasEntryOptions
     {
-        None = 0,
         RemoteDefaultGateway = 0x01,
         ModemLights = 0x02,
         SoftwareCompression = 0x04,
@@ -49,7 +46,6 @@ namespace DotRas
     /// <summary>Link framing of an entry.</summary>
     public enum RasFramingProtocol
     {
-        None,
         Ppp,
     }
 
@@ -57,27 +53,24 @@ namespace DotRas
     [Flags]
     public enum RasNetworkProtocols
     {
-        None = 0,
         IP = 0x01,
     }
 
     /// <summary>Data encryption an entry asks for.</summary>
     public enum RasEncryptionType
     {
-        None,
         Optional,
     }
 
     /// <summary>
     /// A device that can carry a connection. This stand-in machine has a fixed set of them:
-    /// the PPTP and L2TP tunnel miniports and the PPPoE miniport.
+    /// the PPTP tunnel miniport and the PPPoE miniport.
     /// </summary>
     public sealed class RasDevice
     {
         private static readonly RasDevice[] s_devices =
         {
             new RasDevice("WAN Miniport (PPTP)", RasDeviceType.Vpn),
-            new RasDevice("WAN Miniport (L2TP)", RasDeviceType.Vpn),
             new RasDevice("WAN Miniport (PPPOE)", RasDeviceType.PPPoE),
         };
 
@@ -87,9 +80,9 @@ namespace DotRas
             DeviceType = deviceType;
         }
 
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
-        public RasDeviceType DeviceType { get; private set; }
+        internal RasDeviceType DeviceType { get; private set; }
 
         /// <summary>
         /// The first device of the given type whose name contains <paramref name="name"/>
@@ -111,11 +104,6 @@ namespace DotRas
             }
             return null;
         }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 
     /// <summary>
@@ -135,11 +123,11 @@ namespace DotRas
         /// <summary>Identifies the entry; kept in the phone book file, so it survives reopening.</summary>
         public Guid Id { get; internal set; }
 
-        public string PhoneNumber { get; set; }
+        internal string PhoneNumber { get; set; }
 
-        public RasDevice Device { get; set; }
+        internal RasDevice Device { get; set; }
 
-        public RasVpnStrategy VpnStrategy { get; set; }
+        internal RasVpnStrategy VpnStrategy { get; set; }
 
         public RasEntryOptions Options { get; set; }
 
@@ -176,11 +164,6 @@ namespace DotRas
             entry.FramingProtocol = RasFramingProtocol.Ppp;
             entry.NetworkProtocols = RasNetworkProtocols.IP;
             return entry;
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 }

@@ -3,7 +3,6 @@
 // set, names that file instead, so tests and runs can isolate it). Open() loads the file;
 // Entries.Add and Entries.RemoveAt write it back at once.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
@@ -35,7 +34,7 @@ namespace DotRas
         }
 
         /// <summary>The file this phone book was opened from, or null before Open.</summary>
-        public string Path { get; private set; }
+        internal string Path { get; private set; }
 
         public RasEntryCollection Entries
         {
@@ -44,7 +43,7 @@ namespace DotRas
 
         /// <summary>
         /// The phone book file for <paramref name="phoneBookType"/>: rasphone.pbk under the
-        /// common (all users) or the user's application data folder, unless DOTRAS_PHONEBOOK is set.
+        /// common (all users) application data folder, unless DOTRAS_PHONEBOOK is set.
         /// </summary>
         public static string GetPhoneBookPath(RasPhoneBookType phoneBookType)
         {
@@ -54,10 +53,7 @@ namespace DotRas
                 return System.IO.Path.GetFullPath(overridePath);
             }
 
-            Environment.SpecialFolder folder = phoneBookType == RasPhoneBookType.AllUsers
-                ? Environment.SpecialFolder.CommonApplicationData
-                : Environment.SpecialFolder.ApplicationData;
-            string root = Environment.GetFolderPath(folder);
+            string root = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             if (string.IsNullOrEmpty(root))
             {
                 root = System.IO.Path.GetTempPath();
@@ -238,7 +234,7 @@ namespace DotRas
     /// The entries of a phone book. Adding or removing an entry saves the phone book file; the
     /// collection is unchanged when that save fails.
     /// </summary>
-    public sealed class RasEntryCollection : IEnumerable<RasEntry>
+    public sealed class RasEntryCollection
     {
         private readonly RasPhoneBook m_owner;
         private List<RasEntry> m_items = new List<RasEntry>();
@@ -295,16 +291,6 @@ namespace DotRas
         internal void Replace(List<RasEntry> entries)
         {
             m_items = entries;
-        }
-
-        public IEnumerator<RasEntry> GetEnumerator()
-        {
-            return m_items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

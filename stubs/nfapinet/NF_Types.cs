@@ -20,8 +20,6 @@ namespace nfapinet
     [Flags]
     public enum NF_FILTERING_FLAG : uint
     {
-        /// <summary>Let the traffic pass unfiltered.</summary>
-        NF_ALLOW = 0,
         /// <summary>Block the traffic.</summary>
         NF_BLOCK = 1,
         /// <summary>Pass the connection's data through the handler's send/receive callbacks.</summary>
@@ -35,7 +33,6 @@ namespace nfapinet
     {
         NF_D_IN = 1,
         NF_D_OUT = 2,
-        NF_D_BOTH = 3,
     }
 
     /// <summary>A filtering rule. Zero fields match anything; ports are in network byte order.</summary>

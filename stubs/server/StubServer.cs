@@ -20,9 +20,6 @@ namespace MiredexStubServer
     {
         const int DefaultPort = 18080;
 
-        // MiredexDEF.MIREDEX_ENCRYPTION_KEY (002_MelnoLia/src/MiredexDEF.cs); keep the two equal.
-        const string EncryptionKey = "ENCRYPTION_KEY_PLACEHOLDER";
-
         // Paths answered by code rather than by a file.
         const string PathWhatIsMyIP = "ip.php";
         const string PathCrm = "bup";
@@ -190,7 +187,7 @@ namespace MiredexStubServer
         static string MakeConfig(int port)
         {
             string url = "http://127.0.0.1:" + port + "/";
-            Func<string, string> E = s => XOR.Encode(s, EncryptionKey);
+            Func<string, string> E = s => XOR.Encode(s, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
             StringBuilder sb = new StringBuilder();
             Action<string, string> kv = (k, v) => sb.Append(k).Append('=').Append(v).Append("\r\n");
 
