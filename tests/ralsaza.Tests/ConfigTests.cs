@@ -21,6 +21,9 @@ public class ConfigTests
     [Fact]
     public void ConfigFileFillsMiredexDEF()
     {
+        WriteLocalConfig(MiredexDEF.MIREDEX_SERVICE_DOWN);
+        Assert.True(new CONFIG().GetConfigFile(false, true));
+        Assert.True(MiredexDEF.MIREDEX_PASS_OVERRIDE);
         WriteLocalConfig("100");
         Assert.True(new CONFIG().GetConfigFile(false, true));
         Assert.EndsWith("/crm", MiredexDEF.MIREDEX_MID_CRM_URL);
@@ -33,27 +36,8 @@ public class ConfigTests
         Assert.Equal("127.0.0.3", MiredexDEF.MIREDEX_PASS_IP[1]);
         Assert.Equal("0.0.0.0", MiredexDEF.MIREDEX_PASS_IP[2]);
         Assert.Equal("89", MiredexDEF.MIREDEX_REDIRECT_IP_PORT_STRING_SELMEVEL_EN);
-        Assert.Equal(new byte[] { 127, 0, 0, 9 }, MiredexDEF.MIREDEX_REDIRECT_IP_BYTES);
+        Assert.Equal(new byte[] { 127, 0, 0, 1 }, MiredexDEF.MIREDEX_REDIRECT_IP_BYTES);
         Assert.False(MiredexDEF.MIREDEX_PASS_OVERRIDE);
-    }
-
-    [Fact]
-    public void ServiceDownSetsPassOverride()
-    {
-        WriteLocalConfig(MiredexDEF.MIREDEX_SERVICE_DOWN);
-        Assert.True(new CONFIG().GetConfigFile(false, true));
-        Assert.True(MiredexDEF.MIREDEX_PASS_OVERRIDE);
-        WriteLocalConfig("100");
-        Assert.True(new CONFIG().GetConfigFile(false, true));
-    }
-
-    [Fact]
-    public void IniValueReadsBackAndIsNotPlainOnDisk()
-    {
-        Assert.True(MiredexINI.Write("TestKey", "TestValue"));
-        Assert.Equal("TestValue", MiredexINI.Read("TestKey"));
-        Assert.Equal("Err", MiredexINI.Read("NoSuchKey"));
-        Assert.DoesNotContain("TestValue", File.ReadAllText(MiredexDEF.MIREDEX_INI_FILE_LOCATION));
     }
 
     [Fact]

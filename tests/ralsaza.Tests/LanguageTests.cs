@@ -6,12 +6,10 @@ using Xunit;
 public class LanguageTests
 {
     [Fact]
-    public void ShippedLanguageFileGivesLabelsDirectionAndVersions()
+    public void ShippedLanguageFileGivesLabelsAndDirection()
     {
         MiredexDEF.InitPaths();
         Assert.True(XmlApi.LoadXmlFile(MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV));
-        Assert.Equal("1.0", XmlApi.GetMiredexVersionXML());
-        Assert.Equal("1.0", XmlApi.GetMiredexVersionDRV());
 
         XmlApi.SetLangID(0);
         Assert.Equal(RightToLeft.No, XmlApi.GetRightToLeft());

@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using DotRas.MelnoLia;
 using ralsaza;
@@ -21,6 +23,20 @@ public class MenuTests
         MiredexINI.Write(MiredexDEF.MIREDEX_REG_SETTINGS_DialType, MiredexDEF.MIREDEX_REG_SETTINGS_DialType_VPN);
     }
 
+    /// <summary>
+    /// The tray program as NF_Main_Load sets it up, without its threads.
+    /// </summary>
+    private static NF_Main Main()
+    {
+        NF_Main main = new NF_Main();
+        typeof(NF_Main).Assembly.GetType("ralsaza.CONTROL").GetMethod("InitCONTROL").Invoke(null, new object[] { main });
+        foreach (string strInit in new string[] { "InitializeCRM", "InitSetCalsatec", "InitForms" })
+        {
+            typeof(NF_Main).GetMethod(strInit, PRIVATE).Invoke(main, null);
+        }
+        return main;
+    }
+
     [Fact]
     public void TrayConnectDisconnectConnectEndsConnected()
     {
@@ -32,12 +48,7 @@ public class MenuTests
             MiredexDEF.MIREDEX_MID_CRM_URL = server.Url + "crm";
             MiredexDEF.MIREDEX_WEB_SITE = MiredexDEF.MIREDEX_REDIRECT_IP_STRING = "127.0.0.1";
             MiredexDEF.MIREDEX_DIALER_DONE = true;
-            NF_Main main = new NF_Main();
-            typeof(NF_Main).Assembly.GetType("ralsaza.CONTROL").GetMethod("InitCONTROL").Invoke(null, new object[] { main });
-            foreach (string strInit in new string[] { "InitializeCRM", "InitSetCalsatec", "InitForms" })
-            {
-                typeof(NF_Main).GetMethod(strInit, PRIVATE).Invoke(main, null);
-            }
+            NF_Main main = Main();
             long lLogStart = File.Exists(MiredexDEF.MIREDEX_LOG_LOCATION) ? new FileInfo(MiredexDEF.MIREDEX_LOG_LOCATION).Length : 0;
             NF_Dialer dialer = TestServer.Field<NF_Dialer>(main, "m_NF_Dialer");
             MethodInfo click = typeof(NF_Main).GetMethod("connectToolStripMenuItem_Click", PRIVATE);
@@ -94,7 +105,7 @@ public class MenuTests
     {
         using (TestServer server = new TestServer())
         {
-            server.File = new byte[] { 77, 90, 1, 2, 3 };
+            server.Files["/file"] = new byte[] { 77, 90, 1, 2, 3 };
             MiredexDEF.MIREDEX_VERSION_DRV = MiredexDEF.MIREDEX_VERSION_DRV_LOCAL;
             MiredexDEF.MIREDEX_VERSION_SVC = "9.9";
             MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = false;
@@ -102,8 +113,50 @@ public class MenuTests
             NF_Update update = new NF_Update();
             update.Show();
             typeof(NF_Update).GetMethod("backgroundWorker1_DoWork", PRIVATE).Invoke(update, new object[] { null, new DoWorkEventArgs(null) });
-            Assert.Equal(server.File, File.ReadAllBytes(TestServer.Field<string>(update, "m_sFilePathToWriteFileTo")));
+            Assert.Equal(server.Files["/file"], File.ReadAllBytes(TestServer.Field<string>(update, "m_sFilePathToWriteFileTo")));
             update.Close();
+        }
+    }
+
+    [Fact]
+    public void LinksMenuOpensTheLanguageFilesAddressesInTheBrowser()
+    {
+        string strLog = Path.Combine(MiredexDEF.MIREDEX_MAIN_PATH, "IEXPLORE.log");
+        File.Delete(strLog);
+        Environment.SetEnvironmentVariable("IEXPLORE_LOG", strLog);
+        Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(MiredexDEF.MIREDEX_MAIN_PATH + "/../../../../../stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+        XmlApi.SetLangID(0);
+        NF_Main main = Main();
+        main.SetLanguageLabels();
+        ToolStripItemCollection links = TestServer.Field<ToolStripMenuItem>(main, "webLinksToolStripMenuItem").DropDownItems;
+        Assert.Equal(new string[] { "Miredex home page", "Customer service", "Speed test" }, links.Cast<ToolStripItem>().Select(item => item.Text));
+        links[1].PerformClick();
+        Assert.True(TestServer.WaitFor(() => File.Exists(strLog) && File.ReadAllText(strLog) == "http://127.0.0.1/support\n", 10));
+    }
+
+    [Fact]
+    public void VersionCheckDownloadsNewerLanguageTestAndErrorFiles()
+    {
+        using (TestServer server = new TestServer())
+        {
+            string strShipped = MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV;
+            server.Files["/LangSRV.xml"] = File.ReadAllBytes(strShipped);
+            server.Files["/ralsaza.tst"] = Encoding.ASCII.GetBytes("[TEST_0]\nNAME=New\n");
+            server.Files["/ralsaza.err"] = Encoding.ASCII.GetBytes("[DIALER_ERROR_0]\nFINDTEXT=new\nMSG=New\n");
+            File.WriteAllText(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, server.EncodedConfig("100"));
+            Assert.True(new CONFIG().GetConfigFile(false, true));
+            MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = false;
+            MiredexDEF.MIREDEX_VERSION_XML_LOCAL = XmlApi.GetMiredexVersionXML();
+            Assert.NotEqual(MiredexDEF.MIREDEX_VERSION_XML_LOCAL, MiredexDEF.MIREDEX_VERSION_XML);
+            NF_Main main = Main();
+            MiredexDEF.MIREDEX_MAIN_PATH = Path.Combine(Path.GetTempPath(), "ralsaza.Tests." + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(MiredexDEF.MIREDEX_MAIN_PATH);
+            BackgroundWorker worker = TestServer.Field<BackgroundWorker>(main, "bgWorkerVersionCheck");
+            typeof(NF_Main).GetMethod("timerVersionCheck_Tick", PRIVATE).Invoke(main, new object[] { null, EventArgs.Empty });
+            Assert.True(TestServer.WaitFor(() => !worker.IsBusy, 20));
+            foreach (string strName in server.Files.Keys)
+                Assert.Equal(server.Files[strName], File.ReadAllBytes(MiredexDEF.MIREDEX_MAIN_PATH + "\\" + strName.Substring(1)));
+            Directory.Delete(MiredexDEF.MIREDEX_MAIN_PATH, true);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -16,7 +17,7 @@ public sealed class TestServer : IDisposable
     private readonly HttpListener m_Listener = new HttpListener();
     public readonly string Url;
     public string IpAnswer = "127.0.0.1";
-    public byte[] File = new byte[0];
+    public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
 
     public TestServer()
     {
@@ -39,7 +40,7 @@ public sealed class TestServer : IDisposable
             string path = ctx.Request.Url.AbsolutePath;
             byte[] body = path == "/ip" ? Encoding.ASCII.GetBytes(IpAnswer)
                 : path == "/MiredexConfig" ? Encoding.ASCII.GetBytes(EncodedConfig("100"))
-                : path == "/file" ? File
+                : Files.ContainsKey(path) ? Files[path]
                 : Encoding.UTF8.GetBytes(Refusal);
             ctx.Response.ContentLength64 = body.Length;
             ctx.Response.OutputStream.Write(body, 0, body.Length);
@@ -64,6 +65,8 @@ public sealed class TestServer : IDisposable
             "MiredexWebSite=127.0.0.1",
             "MiredexUpdateUrlSVC_Miredex=" + Url + "file",
             "MiredexUpdateUrlXML_Miredex=" + Url + "LangSRV.xml",
+            "MiredexUpdateUrlTEST_Miredex=" + Url + "ralsaza.tst",
+            "MiredexUpdateUrlERR_Miredex=" + Url + "ralsaza.err",
             "MiredexConfig2=" + Url + "MiredexConfig2",
             "MiredexDialTarget=127.0.0.1",
             "MiredexWaitVerfiyUser=30000", "MiredexWaitGetIP=10000", "MiredexWaitCRM=60000",
@@ -72,7 +75,7 @@ public sealed class TestServer : IDisposable
             "MiredexVersionSVC=2.0", "MiredexVersionXML=2.1", "MiredexVersionDRV=1.0",
             "MiredexService=" + strService, "MiredexAdslEND=@test",
             "MiredexUsernameCRM=" + Enc("crmuser"), "MiredexPasswordCRM=" + Enc("crmpass"),
-            "MiredexRedirectIP=127.0.0.9",
+            "MiredexRedirectIP=127.0.0.1",
             "MiredexRedirectPORT_HE=86", "MiredexRedirectPORT_EN=87",
             "MiredexRedirectPORT_Selmevel_HE=88", "MiredexRedirectPORT_Selmevel_EN=89",
             "[MIREDEX_PASS_IP]",

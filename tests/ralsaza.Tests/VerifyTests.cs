@@ -18,6 +18,10 @@ public class VerifyTests
     public VerifyTests()
     {
         MiredexDEF.InitPaths();
+        // every address the code pings or asks: this machine
+        MiredexDEF.MIREDEX_REDIRECT_IP_STRING = "127.0.0.1";
+        MiredexDEF.MIREDEX_REDIRECT_IP_BYTES = new byte[] { 127, 0, 0, 1 };
+        MiredexDEF.MIREDEX_WEB_SITE = MiredexDEF.MIREDEX_DIAL_TARGET = MiredexDEF.MIREDEX_MID_CRM_URL = MiredexDEF.MIREDEX_WHATISMYIP_URL = "127.0.0.1";
         XmlApi.LoadXmlFile(MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV);
     }
 
@@ -28,7 +32,6 @@ public class VerifyTests
         {
             MiredexDEF.MIREDEX_WEB_CONFIG_FILE = server.Url + "MiredexConfig";
             MiredexDEF.MIREDEX_WHATISMYIP_URL = server.Url + "ip";
-            MiredexDEF.MIREDEX_WEB_SITE = "127.0.0.1";
             MiredexDEF.MIREDEX_BLOCK_NOW = true;
             long lLogStart = File.Exists(MiredexDEF.MIREDEX_LOG_LOCATION) ? new FileInfo(MiredexDEF.MIREDEX_LOG_LOCATION).Length : 0;
             NF_Validate frm = new NF_Validate();
@@ -112,8 +115,6 @@ public class VerifyTests
     [Fact]
     public void BlockingRedirectsOnlyForeignConnections()
     {
-        MiredexDEF.MIREDEX_REDIRECT_IP_BYTES = new byte[] { 127, 0, 0, 9 };
-        MiredexDEF.MIREDEX_WEB_SITE = MiredexDEF.MIREDEX_DIAL_TARGET = MiredexDEF.MIREDEX_MID_CRM_URL = MiredexDEF.MIREDEX_WHATISMYIP_URL = "127.0.0.1";
         MiredexDEF.MIREDEX_PASS_IP[0] = "198.51.100.7";
         MiredexDEF.MIREDEX_PASS_OVERRIDE = false;
         MiredexDEF.MIREDEX_BLOCK_NOW = true;
@@ -125,7 +126,7 @@ public class VerifyTests
             conn.localAddress = Address("127.0.0.1", 5555);
             conn.remoteAddress = Address(strIP, 80);
             handler.tcpConnectRequest(1, ref conn);
-            string strExpected = "203.0.113.200" == strIP ? "127.0.0.9:87" : strIP + ":80";
+            string strExpected = "203.0.113.200" == strIP ? "127.0.0.1:87" : strIP + ":80";
             Assert.Equal(strExpected, NFUtil.addressToString(NFUtil.convertAddress(conn.remoteAddress)));
         }
     }

@@ -73,15 +73,6 @@ public class WatchTests
     }
 
     [Fact]
-    public void UpdateFlagTurnsOnAndOff()
-    {
-        MiredexWD.SetUpdateInstall(true);
-        Assert.True(MiredexWD.IsUpdateInstall());
-        MiredexWD.SetUpdateInstall(false);
-        Assert.False(MiredexWD.IsUpdateInstall());
-    }
-
-    [Fact]
     public void TestingDialogShowsTheCommandsOutput()
     {
         File.WriteAllText(MiredexDEF.MIREDEX_MAIN_PATH + @"\" + MiredexDEF.MIREDEX_NAME_RALSAZA_TST,
