@@ -158,9 +158,10 @@ public class CRMApi
             m_PostData = m_WebReq.GetRequestStream();
             m_PostData.Write(dataStream, 0, dataStream.Length);
             m_PostData.Close();
-            m_WebResp = (HttpWebResponse)m_WebReq.GetResponse();
-            DataSetTable.ReadXml(m_WebResp.GetResponseStream());
-            m_WebResp.Close();
+            using (m_WebResp = (HttpWebResponse)m_WebReq.GetResponse())
+            {
+                DataSetTable.ReadXml(m_WebResp.GetResponseStream());
+            }
         }
         catch (System.Exception ex)
         {
@@ -207,9 +208,10 @@ public class CRMApi
             m_PostData = m_WebReq.GetRequestStream();
             m_PostData.Write(dataStream, 0, dataStream.Length);
             m_PostData.Close();
-            m_WebResp = (HttpWebResponse)m_WebReq.GetResponse();
-            DataSetTable.ReadXml(m_WebResp.GetResponseStream());
-            m_WebResp.Close();
+            using (m_WebResp = (HttpWebResponse)m_WebReq.GetResponse())
+            {
+                DataSetTable.ReadXml(m_WebResp.GetResponseStream());
+            }
         }
         catch (System.Exception ex)
         {

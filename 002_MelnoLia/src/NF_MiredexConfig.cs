@@ -89,6 +89,7 @@ public class NF_MiredexConfig
     public void StartConfigFileThread()
     {
         m_ThreadConfigFile = new Thread(new ThreadStart(GetConfigFileThread));
+        m_ThreadConfigFile.IsBackground = true;
         m_ThreadConfigFile.Start();
     }
 
@@ -230,16 +231,19 @@ public class NF_MiredexConfig
             if (!System.IO.Directory.Exists(MiredexDEF.MIREDEX_MAIN_PATH))
             {
                 System.IO.Directory.CreateDirectory(MiredexDEF.MIREDEX_MAIN_PATH);
-                MiredexINI.SetDirectoryRights(MiredexDEF.MIREDEX_MAIN_PATH, "Everyone", System.Security.AccessControl.FileSystemRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
-                MiredexINI.SetDirectoryRights(MiredexDEF.MIREDEX_MAIN_PATH, "Users", System.Security.AccessControl.FileSystemRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
+                MiredexINI.SetDirectoryRights(MiredexDEF.MIREDEX_MAIN_PATH, "Everyone", System.Security.AccessControl.FileSystemRights.ReadAndExecute, System.Security.AccessControl.AccessControlType.Allow);
+                MiredexINI.SetDirectoryRights(MiredexDEF.MIREDEX_MAIN_PATH, "Users", System.Security.AccessControl.FileSystemRights.ReadAndExecute, System.Security.AccessControl.AccessControlType.Allow);
             }
 
-            m_InUse = true;
-            StreamWriter SRC = new StreamWriter(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, false);
-            SRC.WriteLine(strData);
-            SRC.Close();
-            SRC.Dispose();
-            m_InUse = false;
+            lock (m_thisObject)
+            {
+                m_InUse = true;
+                using (StreamWriter SRC = new StreamWriter(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, false))
+                {
+                    SRC.WriteLine(strData);
+                }
+                m_InUse = false;
+            }
 
             return true;
         }
@@ -287,8 +291,7 @@ public class NF_MiredexConfig
 
             if (m_ini_TEST != null)
             {
-                FillMiredexDEF();
-                blRetVal = true;
+                blRetVal = FillMiredexDEF();
             }
             else
             {
@@ -408,8 +411,7 @@ public class NF_MiredexConfig
 
                 if (m_ini_TEST != null)
                 {
-                    FillMiredexDEF();
-                    blRetVal = true;
+                    blRetVal = FillMiredexDEF();
                 }
                 else
                 {
@@ -446,7 +448,7 @@ public class NF_MiredexConfig
     //-------------------------------------
     //-------------------------------------
     //------------------------------------
-    private void FillMiredexDEF()
+    private bool FillMiredexDEF()
     {
         try
         {
@@ -523,7 +525,9 @@ public class NF_MiredexConfig
         catch (System.Exception excep)
         {
             LOG.SendLog(MiredexDEF.MIREDEX_LOG_MIREDEX_CONFIG, true, "FillMiredexDEF: " + excep.Message, EventLogEntryType.Error);
+            return false;
         }
+        return true;
     }
     //-------------------------------------
     //-------------------------------------

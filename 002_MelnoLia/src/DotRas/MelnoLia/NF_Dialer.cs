@@ -735,6 +735,7 @@ namespace DotRas.MelnoLia
                 // Blocks the UI thread until rasdial exits. The exit code is not read; the result
                 // is taken from GetStatus instead.
                 proc.WaitForExit();
+                proc.Dispose();
                 GetStatus();
 
             }
@@ -757,6 +758,7 @@ namespace DotRas.MelnoLia
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 proc.Start();
                 proc.WaitForExit();
+                proc.Dispose();
                 GetStatus();
 
             }
@@ -784,6 +786,7 @@ namespace DotRas.MelnoLia
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 proc.Start();
                 proc.WaitForExit();
+                proc.Dispose();
                 GetStatus();
 
             }
@@ -810,6 +813,7 @@ namespace DotRas.MelnoLia
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 proc.Start();
                 proc.WaitForExit();
+                proc.Dispose();
                 GetStatus();
 
             }
@@ -1058,7 +1062,7 @@ namespace DotRas.MelnoLia
                     strRet[0] = string.Format("\r\n{0}: ", e.ErrorCode.ToString());
                     this.Invoke(m_CB_SetDialerStatus, new object[] { strRet });
 
-                    strRet[0] = string.Format(string.Format("\r\n{0}: ", e.ErrorMessage));
+                    strRet[0] = string.Format("\r\n{0}: ", e.ErrorMessage);
                     this.Invoke(m_CB_SetDialerStatus, new object[] { strRet });
                 }
             }
