@@ -196,7 +196,8 @@ public class CONFIG
                     e.Cancel = true;
                     return;
                 }
-                Thread.Sleep(MiredexDEF.MIREDEX_WAIT_CONFIG_FILE);
+                for (int i = 0; i < MiredexDEF.MIREDEX_WAIT_CONFIG_FILE / 100 && !bgGetConfigFile.CancellationPending; i++)
+                    Thread.Sleep(100);
             }
         }
         catch (Exception ex)
@@ -298,18 +299,21 @@ public class CONFIG
                     typeof(NTAccount))).Value;
 
                 MiredexINI.SetDirectoryRights(MiredexDEF.MIREDEX_MAIN_PATH,
-                    worldSid, FileSystemRights.FullControl, AccessControlType.Allow);
+                    worldSid, FileSystemRights.ReadAndExecute, AccessControlType.Allow);
                 MiredexINI.SetDirectoryRights(MiredexDEF.MIREDEX_MAIN_PATH,
-                    strUsersSid, FileSystemRights.FullControl, AccessControlType.Allow);
+                    strUsersSid, FileSystemRights.ReadAndExecute, AccessControlType.Allow);
             }
 
-            m_InUse = true;
-            StreamWriter FileWriter = new StreamWriter(
-                MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, false);
-            FileWriter.WriteLine(strData);
-            FileWriter.Close();
-            FileWriter.Dispose();
-            m_InUse = false;
+            lock (m_thisObject)
+            {
+                m_InUse = true;
+                using (StreamWriter FileWriter = new StreamWriter(
+                    MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION, false))
+                {
+                    FileWriter.WriteLine(strData);
+                }
+                m_InUse = false;
+            }
             return true;
         }
         catch (System.Exception ex)
@@ -358,8 +362,7 @@ public class CONFIG
             if (m_ini_TEST != null)
             {
                 // All is Good fill MIREDEX_DEF
-                FillMiredexDEF();
-                rvSuccess = true;
+                rvSuccess = FillMiredexDEF();
             }
             else
             {
@@ -489,8 +492,7 @@ public class CONFIG
                 if (m_ini_TEST != null)
                 {
                     // All is Good fill MIREDEX_DEF
-                    FillMiredexDEF();
-                    retSUCCESS = true;
+                    retSUCCESS = FillMiredexDEF();
                 }
                 else
                 {
@@ -522,7 +524,7 @@ public class CONFIG
         return true;
     }
 
-    private void FillMiredexDEF()
+    private bool FillMiredexDEF()
     {
         try
         {
@@ -602,7 +604,9 @@ public class CONFIG
                     true,
                     "FillMiredexDEF: " + ex.Message,
                     EventLogEntryType.Error);
+            return false;
         }
+        return true;
     }
 
     public void ParseMiredexConfig(StreamReader SR)

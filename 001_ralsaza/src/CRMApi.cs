@@ -263,10 +263,12 @@ public class CRMApi
                 writer.Write(data);
             }
 
-            var res = (HttpWebResponse)req.GetResponse();
-            retDataSet.ReadXml(res.GetResponseStream());
-            // Closing the response releases its connection back to the pool.
-            res.Close();
+            // Disposing the response releases its connection back to the pool, also when the
+            // reply is not XML.
+            using (var res = (HttpWebResponse)req.GetResponse())
+            {
+                retDataSet.ReadXml(res.GetResponseStream());
+            }
         }
 
         catch (Exception err)
@@ -286,9 +288,10 @@ public class CRMApi
                 writer.Write(data);
             }
 
-            var res = (HttpWebResponse)req.GetResponse();
-            retDataSet.ReadXml(res.GetResponseStream());
-            res.Close();
+            using (var res = (HttpWebResponse)req.GetResponse())
+            {
+                retDataSet.ReadXml(res.GetResponseStream());
+            }
         }
 
         return retDataSet;

@@ -37,6 +37,7 @@ public static class Err_Ini
         }
 
         // Get the number of errors
+        if (m_config_file.Exists)
         using (StreamReader reader = new StreamReader(m_config_file.FullName))
         {
             string currentSection = "[]";

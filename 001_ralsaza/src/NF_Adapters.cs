@@ -49,7 +49,6 @@ public class NF_Adapters
                         if (m_AdaptersOLD[i].OperationalStatus != DNS.OperationalStatus)
                         {
                             blIsChanged = true;
-                            m_AdaptersOLD = m_AdaptersNEW;
                             if (DNS.OperationalStatus == OperationalStatus.Up)
                             {
                                 IPInterfaceProperties IP_properties1 = DNS.GetIPProperties();
@@ -62,13 +61,14 @@ public class NF_Adapters
                                 {
                                     for (int j = 0; j < IP_properties1.UnicastAddresses.Count; j++)
                                     {
-                                        if (IP_properties1.UnicastAddresses[j].Address != IP_properties2.UnicastAddresses[j].Address)
+                                        if (!IP_properties1.UnicastAddresses[j].Address.Equals(IP_properties2.UnicastAddresses[j].Address))
                                         {
                                             blIpChanged = true;
                                         }
                                     }
                                 }
                             }
+                            m_AdaptersOLD = m_AdaptersNEW;
                             return true;
                         }
                     }
@@ -113,7 +113,7 @@ public class NF_Adapters
                                 {
                                     for (int j = 0; j < IP_properties1.UnicastAddresses.Count; j++)
                                     {
-                                        if (IP_properties1.UnicastAddresses[j].Address != IP_properties2.UnicastAddresses[j].Address)
+                                        if (!IP_properties1.UnicastAddresses[j].Address.Equals(IP_properties2.UnicastAddresses[j].Address))
                                         {
                                             blIpChanged = true;
                                         }
@@ -235,12 +235,12 @@ public class NF_Adapters
                     }
                     else if (AddressFamily.InterNetworkV6 == uipi.Address.AddressFamily)
                     {
-                        if (uipi.Address.IsIPv6SiteLocal)
+                        if (IPAddress.Parse(strIPdst).IsIPv6SiteLocal)
                         {
                             LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFADAPTER, true, "IsIPLegal: iPv6", System.Diagnostics.EventLogEntryType.Information);
                             return true;
                         }
-                        if (uipi.Address.IsIPv6Multicast)
+                        if (IPAddress.Parse(strIPdst).IsIPv6Multicast)
                         {
                             LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFADAPTER, true, "IsIPLegal: iPv6Multicast", System.Diagnostics.EventLogEntryType.Information);
                             return true;

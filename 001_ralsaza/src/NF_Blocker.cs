@@ -269,7 +269,7 @@ public class EventHandler : NF_EventHandler
                         SocketAddress remote = NFUtil.convertAddress(((ORIGINAL_CONN_INFO)connInfoMap[id]).remoteAddress);
 
                         // CONNECT request
-                        string strConn = "CONNECT http://www.ipcheck.example/ip.php HTTP/1.0\r\n\r\n";
+                        string strConn = "CONNECT " + NFUtil.addressToString(remote) + " HTTP/1.0\r\n\r\n";
                         unsafe
                         {
                             fixed (byte* pConn = NFUtil.stringToBuffer(strConn))

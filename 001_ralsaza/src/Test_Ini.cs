@@ -24,6 +24,7 @@ public static class Test_Ini
         {
 	        m_NumOfTests = 0;
             m_config_file = new FileInfo(string.Format("{0}\\{1}", MiredexDEF.MIREDEX_MAIN_PATH, MiredexDEF.MIREDEX_NAME_RALSAZA_TST));
+			if (m_config_file.Exists)
 			using (StreamReader sr = new StreamReader(m_config_file.FullName))
 			{
 				string strCurSec = "[]";

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 [Collection("MiredexDEF")]
@@ -38,6 +40,23 @@ public class ConfigTests
         Assert.Equal("89", MiredexDEF.MIREDEX_REDIRECT_IP_PORT_STRING_SELMEVEL_EN);
         Assert.Equal(new byte[] { 127, 0, 0, 1 }, MiredexDEF.MIREDEX_REDIRECT_IP_BYTES);
         Assert.False(MiredexDEF.MIREDEX_PASS_OVERRIDE);
+    }
+
+    [Fact]
+    public void ConfigThreadRestartsWithoutWaitingOutItsSleep()
+    {
+        using (TestServer server = new TestServer())
+        {
+            MiredexDEF.MIREDEX_WEB_CONFIG_FILE = server.Url + "MiredexConfig";
+            File.Delete(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION);
+            CONFIG config = new CONFIG();
+            Assert.True(Task.Run(() => config.StartConfigFileThread()).Wait(20000));
+            Assert.True(TestServer.WaitFor(() => File.Exists(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION), 20));
+            Thread.Sleep(1000);
+            Assert.True(Task.Run(() => config.StartConfigFileThread()).Wait(5000));
+            config.bgGetConfigFile.CancelAsync();
+            Assert.True(TestServer.WaitFor(() => !config.bgGetConfigFile.IsBusy, 20));
+        }
     }
 
     [Fact]

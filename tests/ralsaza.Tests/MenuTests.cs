@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using DotRas.MelnoLia;
 using ralsaza;
@@ -101,19 +102,42 @@ public class MenuTests
     }
 
     [Fact]
-    public void UpdateDownloadWritesTheServersFile()
+    public void UpdateDownloadWritesTheServersFileAndShowsItsMessagesOnTheWindowsThread()
     {
         using (TestServer server = new TestServer())
         {
-            server.Files["/file"] = new byte[] { 77, 90, 1, 2, 3 };
+            server.Files["/file"] = server.Files["/chunked/file"] = new byte[] { 77, 90, 1, 2, 3 };
             MiredexDEF.MIREDEX_VERSION_DRV = MiredexDEF.MIREDEX_VERSION_DRV_LOCAL;
             MiredexDEF.MIREDEX_VERSION_SVC = "9.9";
             MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL = false;
-            MiredexDEF.MIREDEX_UPDATE_URL_SVC_MIREDEX = server.Url + "file";
             NF_Update update = new NF_Update();
             update.Show();
-            typeof(NF_Update).GetMethod("backgroundWorker1_DoWork", PRIVATE).Invoke(update, new object[] { null, new DoWorkEventArgs(null) });
-            Assert.Equal(server.Files["/file"], File.ReadAllBytes(TestServer.Field<string>(update, "m_sFilePathToWriteFileTo")));
+            MethodInfo doWork = typeof(NF_Update).GetMethod("backgroundWorker1_DoWork", PRIVATE);
+            bool blMsgShown = false, blMsgOnOtherThread = false;
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += delegate
+            {
+                foreach (NF_Msg msg in Application.OpenForms.OfType<NF_Msg>().Where(msg => msg.Visible && msg.IsHandleCreated).ToArray())
+                {
+                    blMsgShown = true;
+                    blMsgOnOtherThread |= msg.InvokeRequired;
+                    msg.BeginInvoke(new MethodInvoker(msg.Close));
+                }
+            };
+            closer.Start();
+            foreach (string strPath in new string[] { "file", "chunked/file" })
+            {
+                MiredexDEF.MIREDEX_UPDATE_URL_SVC_MIREDEX = server.Url + strPath;
+                doWork.Invoke(update, new object[] { null, new DoWorkEventArgs(null) });
+                Assert.Equal(server.Files["/file"], File.ReadAllBytes(TestServer.Field<string>(update, "m_sFilePathToWriteFileTo")));
+            }
+            MiredexDEF.MIREDEX_VERSION_SVC = MiredexDEF.MIREDEX_VERSION_SVC_LOCAL;
+            Thread worker = new Thread(() => doWork.Invoke(update, new object[] { null, new DoWorkEventArgs(null) })) { IsBackground = true };
+            worker.Start();
+            Assert.True(TestServer.WaitFor(() => !worker.IsAlive, 20));
+            closer.Stop();
+            Assert.True(blMsgShown);
+            Assert.False(blMsgOnOtherThread);
             update.Close();
         }
     }

@@ -42,7 +42,8 @@ public sealed class TestServer : IDisposable
                 : path == "/MiredexConfig" ? Encoding.ASCII.GetBytes(EncodedConfig("100"))
                 : Files.ContainsKey(path) ? Files[path]
                 : Encoding.UTF8.GetBytes(Refusal);
-            ctx.Response.ContentLength64 = body.Length;
+            if (path.StartsWith("/chunked/")) ctx.Response.SendChunked = true;
+            else ctx.Response.ContentLength64 = body.Length;
             ctx.Response.OutputStream.Write(body, 0, body.Length);
             ctx.Response.Close();
         }

@@ -37,6 +37,11 @@ public class VerifyTests
             NF_Validate frm = new NF_Validate();
             frm.Show();
             Button btnValidate = TestServer.Field<Button>(frm, "btnValidate");
+            CRMApi crm = TestServer.Field<CRMApi>(frm, "m_CRM_Api");
+            crm.m_CRM_API_IN_USE = true;
+            btnValidate.PerformClick();
+            Assert.True(TestServer.WaitFor(() => btnValidate.Enabled, 60));
+            crm.m_CRM_API_IN_USE = false;
             btnValidate.PerformClick();
             Assert.True(TestServer.WaitFor(() => btnValidate.Enabled, 60));
             Assert.Equal("(Configuration File 1)", TestServer.Field<Label>(frm, "labelMiredexConfigNum").Text);

@@ -57,6 +57,7 @@ public class WatchTests
         Assert.True(NF_Adapters.IsIPLegal("127.0.0.5", "80", "127.0.0.1", "5555"));
         Assert.True(NF_Adapters.IsIPLegal("198.51.100.20", "80", "127.0.0.1", "5555"));
         Assert.False(NF_Adapters.IsIPLegal("203.0.113.200", "80", "127.0.0.1", "5555"));
+        Assert.True(NF_Adapters.IsIPLegal("ff02::1", "80", "::1", "5555"));
     }
 
     [Fact]

@@ -112,7 +112,6 @@ namespace ralsaza
             m_CRM_Api.bgGetCustomerUserIDByProfileUserName.RunWorkerCompleted += CB_GetCustomerUserIDByProfileUserName;
             m_CRM_Api.bgGetProfileUserNamesBySWID.RunWorkerCompleted += CB_GetProfileUserNamesBySWID;
             m_CRM_Api.bgGetProfileUserNameByProfileUserID.RunWorkerCompleted += CB_GetProfileUserNameByProfileUserID;
-            m_CRM_Api.bgCheckProfileUserAndPassword.RunWorkerCompleted += CB_CheckProfileUserAndPassword;
             m_CRM_Api.bgKeepAlive.RunWorkerCompleted += CB_KeepAlive;
 
         }
@@ -1185,8 +1184,9 @@ namespace ralsaza
                         oP.Start();
                         oP.WaitForExit();
                     }
-                    catch
+                    catch (Exception exRepair)
                     {
+                        LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFMAIN, true, "RInstall.exe -driver: " + exRepair.Message, EventLogEntryType.Error);
                     }
                     Application.Exit();
                     Environment.Exit(0);
@@ -1706,8 +1706,8 @@ namespace ralsaza
                     }
                     if (m_AdaptersStatusChangedNeedCRMCheck)
                     {
-                        MiredexVerifyNow(true);
                         m_AdaptersStatusChangedNeedCRMCheck = false;
+                        MiredexVerifyNow(true);
                         m_DT_VerifyMiredexLast = DateTime.Now;
                         WhatIsMyIP.GetIpNOW();
                         CONTROL.SetContextIP(GLOBAL.ExternalIP);
@@ -1863,6 +1863,11 @@ namespace ralsaza
             {
                 for (; ; )
                 {
+                    if (bgWorkerMiredexVerifyNowLite.CancellationPending)
+                    {
+                        m_blVerifyingNow = false;
+                        return;
+                    }
                     m_DTVerifyLoopWatchdog = DateTime.Now;
                     if (m_blVerifyingNow)
                     {
@@ -1982,8 +1987,8 @@ namespace ralsaza
                     }
                     if (m_AdaptersStatusChangedNeedCRMCheck)
                     {
-                        MiredexVerifyLiteNow(true);
                         m_AdaptersStatusChangedNeedCRMCheck = false;
+                        MiredexVerifyLiteNow(true);
                         m_DT_VerifyMiredexLast = DateTime.Now;
                         m_blVerifyingNow = false;
                         continue;
@@ -2572,7 +2577,7 @@ namespace ralsaza
         ***************************************/
         private bool IsCurrentUserNameSameAsRegUserName()
         {
-            if (MiredexDEF.MIREDEX_CURRENT_PROFILE_USER_NAME == MiredexReg.Read(MiredexDEF.MIREDEX_REG_PUSERNAME, false))
+            if (MiredexDEF.MIREDEX_CURRENT_PROFILE_USER_NAME == (MiredexDEF.MIREDEX_USE_INI_FILE ? MiredexINI.Read(MiredexDEF.MIREDEX_REG_PUSERNAME) : MiredexReg.Read(MiredexDEF.MIREDEX_REG_PUSERNAME, false)))
             {
                 return true;
             }
@@ -2884,11 +2889,11 @@ namespace ralsaza
 				}
 				if (MiredexDEF.MIREDEX_REG_SETTINGS_Migdar_SELMEVEL_BOOL)
 				{
-					contextMenuStripSRV.BackgroundImage = ralsaza.Properties.Resources.MiredexBG_Menu_Fade_HE_Selmevel;
+					contextMenuStripSRV.BackgroundImage = blRTL ? ralsaza.Properties.Resources.MiredexBG_Menu_Fade_HE_Selmevel : ralsaza.Properties.Resources.MiredexBG_Menu_Fade_EN_Selmevel;
 				}
 				else
 				{
-					contextMenuStripSRV.BackgroundImage = ralsaza.Properties.Resources.MiredexBG_Menu_Fade_HE;
+					contextMenuStripSRV.BackgroundImage = blRTL ? ralsaza.Properties.Resources.MiredexBG_Menu_Fade_HE : ralsaza.Properties.Resources.MiredexBG_Menu_Fade_EN;
 				}
 			}
 			catch (Exception ex)

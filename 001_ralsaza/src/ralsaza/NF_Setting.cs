@@ -48,8 +48,6 @@ namespace ralsaza
                 SetLanguageLabels();
                 GetRegistryValues();
 
-                this.Icon = ralsaza.Properties.Resources.nf_icon_green;
-
                 InitializeCRM();
 
                 buttonREMOVE.Visible = false;
@@ -157,6 +155,7 @@ namespace ralsaza
                     theMsg.btnNF_Msg_no.Visible = false;
                     theMsg.tbNF_Msg.Text = XmlApi.GetLangLabel("MissingCredentialsMsg");
                     theMsg.ShowDialog();
+                    theMsg.Dispose();
                     return;
                 }
 
@@ -242,6 +241,7 @@ namespace ralsaza
                     theMsg.btnNF_Msg_no.Visible = false;
                     theMsg.tbNF_Msg.Text = XmlApi.GetLangLabel("ErrorLoadingXML");
                     theMsg.ShowDialog();
+                    theMsg.Dispose();
                 }
 
                 // set the selected language id
@@ -562,6 +562,7 @@ namespace ralsaza
                     theMsg.btnNF_Msg_no.Visible = false;
                     theMsg.tbNF_Msg.Text = XmlApi.GetLangLabel("MissingCredentialsMsg");
                     theMsg.ShowDialog();
+                    theMsg.Dispose();
                     return;
                 }
                 if (!GLOBAL.blConnectedToInternet)
@@ -573,6 +574,7 @@ namespace ralsaza
                     theMsg.btnNF_Msg_yes.Text = XmlApi.GetLangLabel("MissingDataMsgOKbtn");
                     theMsg.tbNF_Msg.Text = XmlApi.GetLangLabel("Blocked0");
                     theMsg.ShowDialog();
+                    theMsg.Dispose();
                     return;
                 }
 
@@ -608,6 +610,7 @@ namespace ralsaza
                             break;
                     }
                     theMsg.ShowDialog();
+                    theMsg.Dispose();
                 }
             }
             catch (Exception a)
@@ -640,8 +643,8 @@ namespace ralsaza
                     byte[] digit = new byte[1];
                     for (int i = 0; i < 4; i++)
                     {
-                        r.GetBytes(digit);
-                        m_strEncodedNumber += (digit[0] % 9).ToString();
+                        do r.GetBytes(digit); while (digit[0] >= 250);
+                        m_strEncodedNumber += (digit[0] % 10).ToString();
                     }
                 }
                 m_strGeneratedKey = textBoxGenerate.Text = XOR.EncodeNumber(m_strEncodedNumber, MiredexDEF.MIREDEX_ENCRYPTION_KEY);
@@ -694,6 +697,7 @@ namespace ralsaza
                     theMsg.btnNF_Msg_no.Visible = false;
                     theMsg.btnNF_Msg_yes.Text = XmlApi.GetLangLabel("btnCONFIRM");
                     theMsg.ShowDialog();
+                    theMsg.Dispose();
                 }
             }
             catch (Exception a)
@@ -769,7 +773,7 @@ namespace ralsaza
         {
             try
             {                
-                   System.Diagnostics.Process.Start("IEXPLORE.EXE", "http://www.support-site.example/files/RemoteSupport.exe");
+                   System.Diagnostics.Process.Start("IEXPLORE.EXE", "https://www.support-site.example/files/RemoteSupport.exe");
                     this.Close();
             }
             catch (Exception a)

@@ -34,7 +34,6 @@ namespace ralsaza
                 }
                 this.btnClose.Visible = true;
                 this.btnNF_Update_cancel.Enabled = false;
-                this.Icon = global::ralsaza.Properties.Resources.nf_icon_green;
                 SetLanguageLabels();
                 labelPercentage.Text = "";
                 progressBar1.Visible = false;
@@ -148,12 +147,15 @@ namespace ralsaza
                 }
                 else
                 {
-                    NF_Msg nf_msg = new NF_Msg();
-                    nf_msg.Text = "";
-                    nf_msg.tbNF_Msg.Text = XmlApi.GetLangLabel("MsgNothingToUpdate");
-                    nf_msg.btnNF_Msg_yes.Text = XmlApi.GetLangLabel("btnCONFIRM");
-                    nf_msg.btnNF_Msg_no.Visible = false;
-                    nf_msg.ShowDialog();
+                    this.Invoke(new MethodInvoker(delegate
+                    {
+                        NF_Msg nf_msg = new NF_Msg();
+                        nf_msg.Text = "";
+                        nf_msg.tbNF_Msg.Text = XmlApi.GetLangLabel("MsgNothingToUpdate");
+                        nf_msg.btnNF_Msg_yes.Text = XmlApi.GetLangLabel("btnCONFIRM");
+                        nf_msg.btnNF_Msg_no.Visible = false;
+                        nf_msg.ShowDialog();
+                    }));
                     return;
                 }
 
@@ -178,7 +180,7 @@ namespace ralsaza
                 {
                     int currentBlockSize = 0;
 
-                    byte[] data = new byte[reportedSize];
+                    byte[] data = new byte[4096];
 
                     while ((currentBlockSize = sr.Read(data, 0, data.Length)) > 0)
                     {
@@ -192,9 +194,9 @@ namespace ralsaza
 
                         totalBytesRead += currentBlockSize;
                         double percentage = totalBytesRead;
-                        int percentComplete = (int)(percentage / data.Length * 100);
+                        int percentComplete = (int)(percentage / reportedSize * 100);
 
-                        backgroundWorker1.ReportProgress(percentComplete);
+                        if (reportedSize > 0) backgroundWorker1.ReportProgress(percentComplete);
                     }
                     sw.Close();
                     sr.Close();
@@ -204,12 +206,15 @@ namespace ralsaza
             {
                 m_sFilePathToWriteFileTo = "";
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_RALSAZA, true, "NF_Update::backgroundWorker1_DoWork() " + ex.Message, EventLogEntryType.Error);
-                NF_Msg nf_msg = new NF_Msg();
-                nf_msg.Text = "";
-                nf_msg.tbNF_Msg.Text = XmlApi.GetLangLabel("MsgUpdateError");
-                nf_msg.btnNF_Msg_yes.Text = XmlApi.GetLangLabel("btnCONFIRM");
-                nf_msg.btnNF_Msg_no.Visible = false;
-                nf_msg.ShowDialog();
+                this.Invoke(new MethodInvoker(delegate
+                {
+                    NF_Msg nf_msg = new NF_Msg();
+                    nf_msg.Text = "";
+                    nf_msg.tbNF_Msg.Text = XmlApi.GetLangLabel("MsgUpdateError");
+                    nf_msg.btnNF_Msg_yes.Text = XmlApi.GetLangLabel("btnCONFIRM");
+                    nf_msg.btnNF_Msg_no.Visible = false;
+                    nf_msg.ShowDialog();
+                }));
             }
         }
 

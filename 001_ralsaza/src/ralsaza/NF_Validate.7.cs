@@ -24,7 +24,7 @@ namespace ralsaza
                     switch (strIR_RET)
                     {
                         case NF_DEF.CRM_IR_OK: m_CRM_Api.m_CRM_CB_OK = true;
-                                               LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFVALIDATE, true, "Profile Username and Password OK", System.Diagnostics.EventLogEntryType.FailureAudit);
+                                               LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFVALIDATE, true, "Profile Username and Password OK", System.Diagnostics.EventLogEntryType.SuccessAudit);
                                                break;
                         case NF_DEF.CRM_IR_FAIL: m_CRM_Api.m_CRM_CB_OK = false;
                                                  LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFVALIDATE, true, "Wrong Profile Password", System.Diagnostics.EventLogEntryType.FailureAudit);

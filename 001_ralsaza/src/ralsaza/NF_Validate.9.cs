@@ -285,6 +285,7 @@ namespace ralsaza
             catch (Exception exc)
             {
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFVALIDATE, true, "ValidateManual: EXECPTION: " + exc.Message, System.Diagnostics.EventLogEntryType.FailureAudit);
+                SetRunning(false);
             }
         }
 
@@ -442,6 +443,7 @@ namespace ralsaza
             catch (Exception exc)
             {
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFVALIDATE, true, "ValidateLiteManual: EXECPTION: " + exc.Message, System.Diagnostics.EventLogEntryType.FailureAudit);
+                SetRunning(false);
             }
         }
 
@@ -456,7 +458,7 @@ namespace ralsaza
             {
                 // The whole check is skipped while a CRM call is in flight. Each completion
                 // handler clears this flag.
-                if (m_CRM_Api.m_CRM_API_IN_USE) { return; }
+                if (m_CRM_Api.m_CRM_API_IN_USE) { SetRunning(false); return; }
                 bool blProblem = false;
                 GLOBAL.blShowBaloon = true;
                 SetStage(4, 0);                
@@ -546,6 +548,7 @@ namespace ralsaza
             catch (Exception exc)
             {
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFVALIDATE, true, exc.ToString(), System.Diagnostics.EventLogEntryType.Error);
+                SetRunning(false);
             }
         }
 
