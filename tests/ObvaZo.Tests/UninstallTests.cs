@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using DotRas;
 using ObvaZo;
@@ -123,5 +124,18 @@ public class UninstallTests : IDisposable
         Assert.NotNull(MiredexReg.Read(MiredexDEF.MIREDEX_REG_SWID, true));
         Assert.Equal("ralsaza.exe", MiredexReg.ReadValue(MiredexReg.MIREDEX_REG_KEY_RUN, MiredexDEF.MIREDEX_REG_RUN_RALSAZA));
         Assert.Equal(3, EntryCount());
+    }
+
+    [Fact]
+    public void CrmRepliesThatAreNotXmlLeaveTheCrmReachable()
+    {
+        m_Server.Files["/crm"] = Encoding.ASCII.GetBytes("not xml");
+        IntPtr hWnd = m_Form.Handle;
+        for (int i = 0; i < 3; i++)
+        {
+            DateTime start = DateTime.Now;
+            Assert.False(m_Form.RemoveSWID());
+            Assert.InRange((DateTime.Now - start).TotalSeconds, 0, 5);
+        }
     }
 }
