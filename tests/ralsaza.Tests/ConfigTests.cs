@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using System.Threading.Tasks;
 using Xunit;
 
 [Collection("MiredexDEF")]
@@ -50,10 +49,12 @@ public class ConfigTests
             MiredexDEF.MIREDEX_WEB_CONFIG_FILE = server.Url + "MiredexConfig";
             File.Delete(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION);
             CONFIG config = new CONFIG();
-            Assert.True(Task.Run(() => config.StartConfigFileThread()).Wait(20000));
+            // started from a thread of its own, as no window waits on the worker's completion
+            Func<int, bool> start = iMs => { Thread thread = new Thread(config.StartConfigFileThread) { IsBackground = true }; thread.Start(); return thread.Join(iMs); };
+            Assert.True(start(20000));
             Assert.True(TestServer.WaitFor(() => File.Exists(MiredexDEF.MIREDEX_LOCAL_CONFIG_FILE_LOCATION), 20));
             Thread.Sleep(1000);
-            Assert.True(Task.Run(() => config.StartConfigFileThread()).Wait(5000));
+            Assert.True(start(5000));
             config.bgGetConfigFile.CancelAsync();
             Assert.True(TestServer.WaitFor(() => !config.bgGetConfigFile.IsBusy, 20));
         }
