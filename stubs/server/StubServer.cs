@@ -6,7 +6,7 @@
 //   mono MiredexStubServer.exe --make-config [PORT]   rewrite stubs/www/MiredexConfig for PORT
 //
 // Files are looked up by the last segment of the requested path, first in stubs/www/, then among
-// the product's data files in 001_ralsaza/src/, then in its install folder bin/ at the repository
+// the product's data files in ralsaza/src/, then in its install folder bin/ at the repository
 // root (found by walking up from this program's folder to the first folder that holds stubs/www/).
 using System;
 using System.IO;
@@ -47,7 +47,7 @@ namespace MiredexStubServer
             }
             s_wwwDir = Path.Combine(root, "stubs", "www");
             s_binDir = Path.Combine(root, "bin");
-            s_dataDir = Path.Combine(root, "001_ralsaza", "src");
+            s_dataDir = Path.Combine(root, "ralsaza", "src");
 
             if (args.Length > 0 && args[0] == "--make-config")
             {
