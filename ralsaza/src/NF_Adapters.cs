@@ -22,10 +22,9 @@ public class NF_Adapters
 	    {
             blIpChanged = false;
             bool blIsChanged = false;
-            bool blTemp = false;
+            bool blFound = false;
 
             m_AdaptersNEW = NetworkInterface.GetAllNetworkInterfaces();
-            List <IPAddress> lstMyListIp = new List<IPAddress>();
             
             // A different adapter count is reported as a change without comparing addresses, so
             // blIpChanged stays false.
@@ -38,20 +37,20 @@ public class NF_Adapters
 
             // This pass finds adapters that are new or whose status differs. The pass below
             // repeats the check from the old list's side.
-            foreach (NetworkInterface DNS in m_AdaptersNEW)
+            foreach (NetworkInterface adapter in m_AdaptersNEW)
             {
-                blTemp = false;
+                blFound = false;
                 for (int i = 0; i < m_AdaptersOLD.Length; i++ )
                 {
-                    if (DNS.Id == m_AdaptersOLD[i].Id)
+                    if (adapter.Id == m_AdaptersOLD[i].Id)
                     {
-                        blTemp = true;
-                        if (m_AdaptersOLD[i].OperationalStatus != DNS.OperationalStatus)
+                        blFound = true;
+                        if (m_AdaptersOLD[i].OperationalStatus != adapter.OperationalStatus)
                         {
                             blIsChanged = true;
-                            if (DNS.OperationalStatus == OperationalStatus.Up)
+                            if (adapter.OperationalStatus == OperationalStatus.Up)
                             {
-                                IPInterfaceProperties IP_properties1 = DNS.GetIPProperties();
+                                IPInterfaceProperties IP_properties1 = adapter.GetIPProperties();
                                 IPInterfaceProperties IP_properties2 = m_AdaptersOLD[i].GetIPProperties();
                                 if (IP_properties1.UnicastAddresses.Count != IP_properties2.UnicastAddresses.Count)
                                 {
@@ -74,7 +73,7 @@ public class NF_Adapters
                     }
                 }
 
-                if (!blTemp)
+                if (!blFound)
                 {
                     blIsChanged = true;
                 }
@@ -89,21 +88,21 @@ public class NF_Adapters
 
             // Reverse direction: an adapter in the old snapshot whose id is absent from the new
             // one counts as a change.
-            foreach (NetworkInterface DNS in m_AdaptersOLD)
+            foreach (NetworkInterface adapter in m_AdaptersOLD)
             {
-                blTemp = false;
+                blFound = false;
                 for (int i = 0; i < m_AdaptersNEW.Length; i++ )
                 {
-                    if (DNS.Id == m_AdaptersNEW[i].Id)
+                    if (adapter.Id == m_AdaptersNEW[i].Id)
                     {
-                        blTemp = true;
-                        if (m_AdaptersNEW[i].OperationalStatus != DNS.OperationalStatus)
+                        blFound = true;
+                        if (m_AdaptersNEW[i].OperationalStatus != adapter.OperationalStatus)
                         {
                             blIsChanged = true;
                             m_AdaptersOLD = m_AdaptersNEW;
-                            if (DNS.OperationalStatus == OperationalStatus.Up)
+                            if (adapter.OperationalStatus == OperationalStatus.Up)
                             {
-                                IPInterfaceProperties IP_properties1 = DNS.GetIPProperties();
+                                IPInterfaceProperties IP_properties1 = adapter.GetIPProperties();
                                 IPInterfaceProperties IP_properties2 = m_AdaptersOLD[i].GetIPProperties();
                                 if (IP_properties1.UnicastAddresses.Count != IP_properties2.UnicastAddresses.Count)
                                 {
@@ -125,7 +124,7 @@ public class NF_Adapters
                     }
                 }
 
-                if (!blTemp)
+                if (!blFound)
                 {
                     blIsChanged = true;
                 }
@@ -164,9 +163,9 @@ public class NF_Adapters
         try
         {
             AdaptersARR = NetworkInterface.GetAllNetworkInterfaces();
-            foreach (NetworkInterface DNS in AdaptersARR)
+            foreach (NetworkInterface adapter in AdaptersARR)
             {
-                foreach (UnicastIPAddressInformation uipi in DNS.GetIPProperties().UnicastAddresses)
+                foreach (UnicastIPAddressInformation uipi in adapter.GetIPProperties().UnicastAddresses)
                 {
                     // Only reached once an adapter address exists. An empty destination is allowed
                     // rather than parsed.

@@ -35,13 +35,13 @@ public class NF_Blocker
             rule2.filteringFlag = (uint)NF_FILTERING_FLAG.NF_BLOCK; // block
             // Ports are stored in network byte order. 80 = 0x0050 becomes 0x5000 on a
             // little-endian host, and 443 = 0x01BB becomes 0xBB01.
-            rule2.remotePort = (ushort)IPAddress.HostToNetworkOrder((short)Convert.ToUInt16(80));	// remote port 80
+            rule2.remotePort = (ushort)IPAddress.HostToNetworkOrder((short)80);	// remote port 80
             rule2.ip_family = (ushort)AddressFamily.InterNetwork;
 
             NF_RULE rule3 = new NF_RULE();
             rule3.protocol = (int)ProtocolType.Udp; // UDP traffic
             rule3.filteringFlag = (uint)NF_FILTERING_FLAG.NF_BLOCK; // block
-            rule3.remotePort = (ushort)IPAddress.HostToNetworkOrder((short)Convert.ToUInt16(443));	// remote port 443
+            rule3.remotePort = (ushort)IPAddress.HostToNetworkOrder((short)443);	// remote port 443
             rule3.ip_family = (ushort)AddressFamily.InterNetwork;
 
             // 28 bytes, the size of an IPv6 socket address, so the copy in tcpConnectRequest fills
@@ -50,13 +50,12 @@ public class NF_Blocker
             SocketAddress addrHTTP = new SocketAddress(AddressFamily.InterNetwork, 28);
             addrHTTP[0] = 2;	// AF_INET
             addrHTTP[1] = 0;
-            uint temp = uiPort;
             uint tempHighByte;
             uint tempLowByte;
             // Only the low 16 bits of uiPort are used. 8080 = 0x1F90 gives bytes 0x1F, 0x90;
             // larger values are truncated.
-            tempHighByte = (temp & 0xFF00) >> 8;
-            tempLowByte = temp & 0x00FF;
+            tempHighByte = (uiPort & 0xFF00) >> 8;
+            tempLowByte = uiPort & 0x00FF;
             addrHTTP[2] = (byte)tempHighByte;	// port
             addrHTTP[3] = (byte)tempLowByte;	//
             addrHTTP[4] = MiredexDEF.MIREDEX_REDIRECT_IP_BYTES[0];	// IP
@@ -87,9 +86,9 @@ public class NF_Blocker
             if (nf_init != NF_STATUS.NF_STATUS_SUCCESS)
                 return false;
 
-            NF_STATUS rule1 = NFAPI.nf_addRule(rule, 1);
-            NF_STATUS status2 = NFAPI.nf_addRule(rule2, 1);
-            NF_STATUS status3 = NFAPI.nf_addRule(rule3, 1);
+            NFAPI.nf_addRule(rule, 1);
+            NFAPI.nf_addRule(rule2, 1);
+            NFAPI.nf_addRule(rule3, 1);
         }
         catch (Exception e)
         {
@@ -295,8 +294,8 @@ public class EventHandler : NF_EventHandler
 
                         //Create the IPv4 request for the SOCKS4 connection
                         SOCKS4_REQUEST s4r;
-                        s4r.version = 4;
-                        s4r.command = 1; // CONNECT command
+                        s4r.version = (byte)eSOCKS_VERSION.SOCKS_4;
+                        s4r.command = (byte)eSOCKS4_COMMAND.S4C_CONNECT;
                         s4r.port = IPAddress.HostToNetworkOrder((short)rhost.Port);
                         // GetAddressBytes is in network order. ToInt32 on a little-endian host
                         // keeps those bytes in the same memory order.

@@ -92,16 +92,16 @@ public static class Test_Ini
 							// "[TEST_3]" has length 8, so Substring(6, 1) gives "3". Numbers must
 							// run from 0 to count-1. An index out of range or a non-number throws,
 							// and the remaining lines are not read.
-							int ip = int.Parse(strCurSec.Substring(6, strCurSec.Length - 7));
+							int idxTest = int.Parse(strCurSec.Substring(6, strCurSec.Length - 7));
 							// A key with an empty value is ignored, so the entry stays null or
 							// false.
 							if (strLine.ToUpper().StartsWith("NAME=") && (strLine.Length > 5))
 							{
-								m_TestName[ip] = strLine.Substring(5);
+								m_TestName[idxTest] = strLine.Substring(5);
 							}
 							if (strLine.ToUpper().StartsWith("CMD=") && (strLine.Length > 4))
 							{
-								m_TestCmd[ip] = strLine.Substring(4);
+								m_TestCmd[idxTest] = strLine.Substring(4);
 							}
 							if (strLine.ToUpper().StartsWith("CONSOLE=") && (strLine.Length > 8))
 							{
@@ -109,11 +109,11 @@ public static class Test_Ini
 								// "ON".
 								if ("ON" == strLine.Substring(8))
 								{
-									m_TestConsole[ip] = true;
+									m_TestConsole[idxTest] = true;
 								}
 								else
 								{
-									m_TestConsole[ip] = false;
+									m_TestConsole[idxTest] = false;
 								}
 							}
 						}						

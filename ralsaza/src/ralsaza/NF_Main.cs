@@ -871,7 +871,7 @@ namespace ralsaza
 
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFMAIN, true, "SET CALSATEC", EventLogEntryType.SuccessAudit);
                 m_NotifyIcon.ContextMenuStrip = this.contextMenuStripSRV;
-                m_NotifyIcon.MouseClick += new MouseEventHandler(m_NofityIcon_MouseClick);
+                m_NotifyIcon.MouseClick += new MouseEventHandler(m_NotifyIcon_MouseClick);
             }
             catch (Exception ex)
             {
@@ -1242,14 +1242,14 @@ namespace ralsaza
                     {
                         if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_XML_SELMEVEL).Contains("MIREDEX_VERSION_XML_LOCAL"))
                         {
-                            web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_XML_SELMEVEL, MiredexDEF.MIREDEX_MAIN_PATH + "\\LangSRV.xml");
+                            web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_XML_SELMEVEL, MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV);
                         }
                     }
                     else
                     {
                         if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_XML_MIREDEX).Contains("MIREDEX_VERSION_XML_LOCAL"))
                         {
-                            web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_XML_MIREDEX, MiredexDEF.MIREDEX_MAIN_PATH + "\\LangSRV.xml");
+                            web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_XML_MIREDEX, MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_LANGSRV);
                         }
                     }
                     string strLang = "";
@@ -1294,14 +1294,14 @@ namespace ralsaza
                 {
                     if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_TEST_SELMEVEL).Contains("[TEST_0]"))
                     {
-                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_TEST_SELMEVEL, MiredexDEF.MIREDEX_MAIN_PATH + "\\ralsaza.tst");
+                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_TEST_SELMEVEL, MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_RALSAZA_TST);
                     }
                 }
                 else
                 {
                     if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_TEST_MIREDEX).Contains("[TEST_0]"))
                     {
-                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_TEST_MIREDEX, MiredexDEF.MIREDEX_MAIN_PATH + "\\ralsaza.tst");
+                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_TEST_MIREDEX, MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_RALSAZA_TST);
                     }
                 }
 
@@ -1310,14 +1310,14 @@ namespace ralsaza
                 {
                     if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_ERR_SELMEVEL).Contains("[DIALER_ERROR_0]"))
                     {
-                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_ERR_SELMEVEL, MiredexDEF.MIREDEX_MAIN_PATH + "\\ralsaza.err");
+                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_ERR_SELMEVEL, MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_RALSAZA_ERR);
                     }
                 }
                 else
                 {
                     if (web.DownloadString(MiredexDEF.MIREDEX_UPDATE_URL_ERR_MIREDEX).Contains("[DIALER_ERROR_0]"))
                     {
-                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_ERR_MIREDEX, MiredexDEF.MIREDEX_MAIN_PATH + "\\ralsaza.err");
+                        web.DownloadFile(MiredexDEF.MIREDEX_UPDATE_URL_ERR_MIREDEX, MiredexDEF.MIREDEX_MAIN_PATH + "\\" + MiredexDEF.MIREDEX_NAME_RALSAZA_ERR);
                     }
                 }
 
@@ -2491,7 +2491,7 @@ namespace ralsaza
                 LOG.SendLog(MiredexDEF.MIREDEX_LOG_NFMAIN, true, ex.ToString(), EventLogEntryType.Error);
             }
         }
-        private void m_NofityIcon_MouseClick(object sender, MouseEventArgs e)
+        private void m_NotifyIcon_MouseClick(object sender, MouseEventArgs e)
         {
             try
             {
@@ -2740,7 +2740,7 @@ namespace ralsaza
                     connectToolStripMenuItem.Text = XmlApi.GetLangLabel("tsConnect");
                     connectToolStripMenuItem.Image = ralsaza.Properties.Resources.disconnect_icon_32;
                 }//connect
-                if (MiredexINI.Read(MiredexDEF.MIREDEX_REG_SETTINGS_DialTypeWIFI) == "WIFI_ON")
+                if (MiredexINI.Read(MiredexDEF.MIREDEX_REG_SETTINGS_DialTypeWIFI) == MiredexDEF.MIREDEX_REG_SETTINGS_DialType_WIFI_ON)
                 {
                     connectToolStripMenuItem.Enabled = false;
                 }

@@ -248,11 +248,11 @@ namespace ralsaza
                 XmlApi.SetLangID(cbNF_Setting_language.SelectedIndex);
                 GLOBAL.LangID = cbNF_Setting_language.SelectedIndex;
 
-                bool RTLchange = false;
+                bool blRTL = false;
                 if (RightToLeft.Yes == XmlApi.GetRightToLeft())
-                    RTLchange = true;
+                    blRTL = true;
 
-                CONTROL.SetContextRTL(RTLchange);
+                CONTROL.SetContextRTL(blRTL);
             }
             catch (Exception a)
             {
@@ -427,7 +427,7 @@ namespace ralsaza
 
                 gbNF_Setting_uninstall.RightToLeft = XmlApi.GetRightToLeft();
                 gbNF_Setting_uninstall.Text = XmlApi.GetLangLabel("gbNF_Setting_uninstall");
-                if (0 == (int)XmlApi.GetRightToLeft())
+                if (RightToLeft.No == XmlApi.GetRightToLeft())
                 {   // Left
                     Point psButton = new Point(7, 19);
                     lblUninstall.Location = psButton;
@@ -444,7 +444,7 @@ namespace ralsaza
                     btnUninstall.Location = labelButton;
                 }
 
-                if (0 == (int)XmlApi.GetRightToLeft())
+                if (RightToLeft.No == XmlApi.GetRightToLeft())
                 {   // Left
                     Point psUserName = new Point(16, 24);
                     lblNF_Setting_username.Location = psUserName;
@@ -475,7 +475,7 @@ namespace ralsaza
 
                 gbNF_Setting_support.RightToLeft = XmlApi.GetRightToLeft();
                 gbNF_Setting_support.Text = XmlApi.GetLangLabel("gbNF_Setting_support");
-                if (0 == (int)XmlApi.GetRightToLeft())
+                if (RightToLeft.No == XmlApi.GetRightToLeft())
                 {   // Left
                     Point psButton = new Point(7, 19);
                     lblSupport.Location = psButton;
@@ -497,7 +497,7 @@ namespace ralsaza
                 rbNF_Setting_router.Text = XmlApi.GetLangLabel("radioButtonWIFIROUTER");
                 cbNF_Setting_autodial.Text = XmlApi.GetLangLabel(cbNF_Setting_autodial.Name);
 
-                if (0 == (int)XmlApi.GetRightToLeft())
+                if (RightToLeft.No == XmlApi.GetRightToLeft())
                 {   // Left
                     Point psRadioButton = new Point(10, 19);
                     rbNF_Setting_adsl.Location = psRadioButton;
@@ -743,7 +743,7 @@ namespace ralsaza
             {
                 Process theProc = new System.Diagnostics.Process();
                 ProcessStartInfo theInfo = new ProcessStartInfo();
-                theInfo.FileName = "ObvaZo.exe";
+                theInfo.FileName = MiredexDEF.MIREDEX_NAME_UNINSTALL;
                 theInfo.WorkingDirectory = MiredexDEF.MIREDEX_MAIN_PATH;
                 theProc.StartInfo = theInfo;
                 theProc.Start();
