@@ -59,7 +59,7 @@ public static class MiredexDEF
     public static bool MIREDEX_USE_INI_FILE = true;// what to use to download the config
     public static bool MIREDEX_DEBUG_LOCAL_CONFIG_FILE = false; //if this is on (true) so the configurization will be taken from local file, and not from web url
     public static String MIREDEX_DEBUG_LOCAL_CONFIG_FILE_PATH = "MiredexConfig"; //for debug only
-    public static int MIREDEX_FULL_INSTALL_DEFAULT_LANGUAGE = 0; //0 for hebrew, 1 for english
+    public static int MIREDEX_FULL_INSTALL_DEFAULT_LANGUAGE = 0; //0 for english, 1 for hebrew
     public static bool MIREDEX_QUIET_INSTALL = false; //flag for the hpq success in the full install process
     public static bool MIREDEX_FULL_INSTALL_UPDATE = false; //flag for the hpq success in the full install process for update
     public static bool MIREDEX_FULL_INSTALL_NODRIVER = false; //flag for the hpq success in the full install process

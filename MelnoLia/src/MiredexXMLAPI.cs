@@ -3,8 +3,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Data;
 
-public static class 
-XmlApi
+public static class XmlApi
 {
     private static DataView dvVERSION = new DataView();
     private static DataView dvLANGUAGE = new DataView();
@@ -20,8 +19,7 @@ XmlApi
     public static string m_LABEL = "EN-US"; 
     private static RightToLeft m_RightToLeft = RightToLeft.No;
 
-    public static bool 
-		LoadXmlFileResource(StreamReader lang_streamreader)
+    public static bool LoadXmlFileResource(StreamReader lang_streamreader)
     {
         try
         {

@@ -568,8 +568,6 @@ namespace DotRas.MelnoLia
                     {
                         Application.DoEvents();
 
-                        RasEntry entry = AllUsersPhoneBook.Entries[i];
-
                         RasConnection[] connections = Dialer.GetActiveConnections();
 
                         foreach (RasConnection ActiveConnection in connections)
@@ -725,7 +723,6 @@ namespace DotRas.MelnoLia
             {
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
 
-                proc = new System.Diagnostics.Process();
                 proc.StartInfo.FileName = "rasdial.exe";
                 // The entry name is wrapped in plain quotes. Only the user values go through
                 // QuoteArgument.
@@ -752,7 +749,6 @@ namespace DotRas.MelnoLia
             {
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
 
-                proc = new System.Diagnostics.Process();
                 proc.StartInfo.FileName = "rasdial.exe";
                 proc.StartInfo.Arguments = "\"" + MiredexDEF.MIREDEX_NAME_PPP_DIALER + "\" " + QuoteArgument(m_strUsername) + " " + QuoteArgument(m_strPassword);
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -778,7 +774,6 @@ namespace DotRas.MelnoLia
             {
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
 
-                proc = new System.Diagnostics.Process();
                 proc.StartInfo.FileName = "rasdial.exe";
                 // Hangs up through rasdial by entry name, then refreshes the label and icon from
                 // the actual RAS state.
@@ -807,7 +802,6 @@ namespace DotRas.MelnoLia
             {
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
 
-                proc = new System.Diagnostics.Process();
                 proc.StartInfo.FileName = "rasdial.exe";
                 proc.StartInfo.Arguments = "\"" + MiredexDEF.MIREDEX_NAME_PPP_DIALER + "\"" + " /DISCONNECT";
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
